@@ -1,0 +1,31 @@
+using SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep;
+using SCRBaseLib.Lorvatec.Commands;
+using SCR_Base_Inner_REP_Plus.Lorvatec.Base.Serializables;
+using SCRBaseLib.Lorvatec.Comm.ComunicacaoNetwork;
+using SCRBaseLib.Lorvatec.Status;
+using StatusType = SCRBaseLib.Lorvatec.Status.StatusType;
+using SCRBaseLib.Lorvatec.Logs;
+
+namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Receivers
+{
+    internal class CommandCCMReceiver : ICommandReceiver
+    {
+        /// <summary>
+        /// Collects punches for every line with ProcOK set. The lines returned are appended in the
+        /// order the interface yields them.
+        /// </summary>
+        public void ExecuteCommand(AbstractCommand command)
+        {
+            var cmc = (CommandCCM)command;
+            // The clock instance comes from the command itself and is shared by every line.
+            var irin = (InnerRep)command.UpdatableObject;
+            foreach (CommandCCMLine line in cmc.CmdLines)
+            {
+                if (line.ProcOK)
+                {
+                    line.ReturnLinesList.AddRange(InnerRepIntf.ColetaMarcacoes(line, irin));
+                }
+            }
+        }
+    }
+}

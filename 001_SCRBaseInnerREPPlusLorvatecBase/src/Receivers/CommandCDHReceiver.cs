@@ -1,0 +1,29 @@
+using SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep;
+using SCR_Base_Inner_REP_Plus.Lorvatec.Base.Serializables;
+using SCRBaseLib.Lorvatec.Commands;
+using SCRBaseLib.Lorvatec.Status;
+using SCRBaseLib.Lorvatec.Logs;
+using SCRBaseLib.Lorvatec.Comm.ComunicacaoNetwork;
+using StatusType = SCRBaseLib.Lorvatec.Status.StatusType;
+
+namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Receivers
+{
+    internal class CommandCDHReceiver : ICommandReceiver
+    {
+        public void ExecuteCommand(AbstractCommand command)
+        {
+            var cdh = (CommandCDH)command;
+            foreach (CommandCDHLine line in cdh.CmdLines)
+            {
+                if (line.ProcOK)
+                {
+                    var irin = (InnerRep) command.UpdatableObject;
+                    // The feedback is dereferenced without a check, so EnviaDataHora must never
+                    // return null here.
+                    var feedback = InnerRepIntf.EnviaDataHora(line, irin);
+                    line.ReturnLinesList.Add(new CommandCDHReturnLine(line.NroFabricacao, feedback.Status.ToString(), feedback.Message));
+                }
+            }
+        }
+    }
+}

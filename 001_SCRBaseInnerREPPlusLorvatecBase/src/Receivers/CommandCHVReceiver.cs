@@ -1,0 +1,30 @@
+using SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep;
+using SCR_Base_Inner_REP_Plus.Lorvatec.Base.Serializables;
+using SCRBaseLib.Lorvatec.Commands;
+using SCRBaseLib.Lorvatec.Comm.ComunicacaoNetwork;
+using SCRBaseLib.Lorvatec.Logs;
+using StatusType = SCRBaseLib.Lorvatec.Status.StatusType;
+
+namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Receivers
+{
+    internal class CommandCHVReceiver : ICommandReceiver
+    {
+        public void ExecuteCommand(AbstractCommand command)
+        {
+            var chv = (CommandCHV)command;
+            foreach (CommandCHVLine line in chv.CmdLines)
+            {
+                if (line.ProcOK)
+                {
+                    var irin = (InnerRep)command.UpdatableObject;
+                    var feedback = InnerRepIntf.EnviaHorarioVerao(line, irin);
+                    line.ReturnLinesList.Add(new CommandCHVReturnLine(
+                        line.NroFabricacao,
+                        feedback.Status.ToString(),
+                        feedback.Message
+                    ));
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep;
+using SCR_Base_Inner_REP_Plus.Lorvatec.Base.Serializables;
+using SCRBaseLib.Lorvatec.Commands;
+using SCRBaseLib.Lorvatec.Comm.ComunicacaoNetwork;
+using SCRBaseLib.Lorvatec.Logs;
+using SCRBaseLib.Lorvatec.Status;
+using StatusType = SCRBaseLib.Lorvatec.Status.StatusType;
+
+namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Receivers
+{
+    internal class CommandCSPReceiver : ICommandReceiver
+    {
+        public void ExecuteCommand(AbstractCommand command)
+        {
+            var csp = (CommandCSP) command;
+
+            foreach (CommandCSPLine line in csp.CmdLines)
+            {
+                if (line.ProcOK)
+                {
+                    var irin = (InnerRep) command.UpdatableObject;
+                    var feedback = InnerRepIntf.EnviarSenhas(line, irin);
+                    line.ReturnLinesList.Add(new CommandCSPReturnLine(line.NroFabricacao, feedback.Status.ToString(), feedback.Message));
+                }
+            }
+        }
+    }
+}

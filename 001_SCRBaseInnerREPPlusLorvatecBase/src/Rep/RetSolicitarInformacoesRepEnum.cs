@@ -1,0 +1,12 @@
+namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
+{
+    /// <summary>
+    /// AGUARDANDO (4) means the information request is still pending, not failed.
+    /// </summary>
+    public enum RetSolicitarInformacoesRepEnum
+    {
+        SUCESSO = 0,
+        ERRO = 1,
+        AGUARDANDO = 4
+    }
+}

@@ -1,0 +1,27 @@
+namespace SCRBaseLib.Lorvatec.Commands {
+    /// <summary>
+    /// Result of a clock adjustment for one serial.
+    /// </summary>
+    public class CommandCDHReturnLine : ICommandReturnLine {
+        public string RetNroFabricacao { get; set; }
+        public string RetStatus { get; set; }
+        public string RetDescrErro { get; set; }
+
+        public CommandCDHReturnLine(string retNroFabricacao, string retStatus, string retDescrErro) {
+            RetNroFabricacao = retNroFabricacao;
+            RetStatus = retStatus;
+            RetDescrErro = retDescrErro;
+        }
+
+        /// <summary>
+        /// Output order is serial, status, error text, pipe-separated.
+        /// </summary>
+        public string GetValue() {
+            return
+                RetNroFabricacao + "|" +
+                RetStatus + "|" +
+                RetDescrErro;
+        }
+
+    }
+}

@@ -1,9 +1,6 @@
 using SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep;
 using SCRBaseLib.Lorvatec.Commands;
-using SCR_Base_Inner_REP_Plus.Lorvatec.Base.Serializables;
-using SCRBaseLib.Lorvatec.Comm.ComunicacaoNetwork;
-using SCRBaseLib.Lorvatec.Status;
-using StatusType = SCRBaseLib.Lorvatec.Status.StatusType;
+using StatusType = SCRBaseLib.Lorvatec.Commands.CommandStatus;
 using SCRBaseLib.Lorvatec.Logs;
 
 namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Receivers

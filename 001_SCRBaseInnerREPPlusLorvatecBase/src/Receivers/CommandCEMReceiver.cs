@@ -1,5 +1,4 @@
 using SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep;
-using SCR_Base_Inner_REP_Plus.Lorvatec.Base.Serializables;
 using SCRBaseLib.Lorvatec.Commands;
 
 namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Receivers

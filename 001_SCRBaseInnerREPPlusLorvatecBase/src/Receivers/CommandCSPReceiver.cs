@@ -1,10 +1,7 @@
 using SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep;
-using SCR_Base_Inner_REP_Plus.Lorvatec.Base.Serializables;
 using SCRBaseLib.Lorvatec.Commands;
-using SCRBaseLib.Lorvatec.Comm.ComunicacaoNetwork;
 using SCRBaseLib.Lorvatec.Logs;
-using SCRBaseLib.Lorvatec.Status;
-using StatusType = SCRBaseLib.Lorvatec.Status.StatusType;
+using StatusType = SCRBaseLib.Lorvatec.Commands.CommandStatus;
 
 namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Receivers
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep;
 using SCRBaseLib.Lorvatec.Logs;
 using SCRBaseLib.Lorvatec.Rep;
-using SCR_Base_Inner_REP_Plus.Lorvatec.Base.Serializables;
 
 namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Receivers
 {

@@ -3,11 +3,8 @@ using SCRBaseLib.Lorvatec.Commands.Receivers;
 using SCRBaseLib.Lorvatec.Rep;
 using System.Collections.Generic;
 using SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep;
-using SCR_Base_Inner_REP_Plus.Lorvatec.Base.Serializables;
-using SCRBaseLib.Lorvatec.Comm.ComunicacaoNetwork;
 using SCRBaseLib.Lorvatec.Logs;
-using SCRBaseLib.Lorvatec.Status;
-using StatusType = SCRBaseLib.Lorvatec.Status.StatusType;
+using StatusType = SCRBaseLib.Lorvatec.Commands.CommandStatus;
 
 namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Receivers
 {
@@ -39,7 +36,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Receivers
                         {
                             // Clearing ProcOK keeps the later steps from acting on this line.
                             line.ProcOK = false;
-                            line.ReturnLinesList.Add(new CommandREPReturnLine(line.NroFabricacao, ((int)StatusType.ERR).ToString(), "A chave encontrada é inválida", "", "", "", ""));
+                            line.ReturnLinesList.Add(new CommandREPReturnLine(line.NroFabricacao, ((int)StatusType.ERROR).ToString(), "A chave encontrada é inválida", "", "", "", ""));
                             // A clock with a rejected key is dropped from the dictionary so later
                             // commands cannot reach it.
                             repDictionary.Remove(line.NroFabricacao);
@@ -75,7 +72,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Receivers
                         if (communicationKey.Length != 16)
                         {
                             line.ProcOK = false;
-                            line.ReturnLinesList.Add(new CommandREPReturnLine(line.NroFabricacao, ((int)StatusType.ERR).ToString(), "A chave encontrada é inválida", "", "", "", ""));
+                            line.ReturnLinesList.Add(new CommandREPReturnLine(line.NroFabricacao, ((int)StatusType.ERROR).ToString(), "A chave encontrada é inválida", "", "", "", ""));
                             SCRLog.LogWarn(GetType().Name, string.Format("{0} Não adicionado no dicionário de REPs por chave inválida durante ADD!",
                                 line.NroFabricacao));
 
@@ -113,7 +110,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Receivers
 
                         // A clock that fails the test is removed from the dictionary, so it must
                         // be registered again before it can be used.
-                        if (feedback.Status == ((int)StatusType.ERR))
+                        if (feedback.Status == ((int)StatusType.ERROR))
                         {
                             repDictionary.Remove(line.NroFabricacao);
                             SCRLog.LogWarn(GetType().Name,

@@ -46,9 +46,9 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
 
         public CommandStatus StartProcessingCmds()
         {
-            // Any non-zero connection status moves the device to CFN instead of IDLE.
+            // Any non-zero connection status reports ERROR, and the manager then drops the queue.
             IntfFeedback fb = InnerRepIntf.TryTheConnection(this, false);
-            return fb.Status == 0 ? CommandStatus.IDLE : CommandStatus.CFN;
+            return fb.Status == 0 ? CommandStatus.SUCCESS : CommandStatus.ERROR;
         }
 
         public void StopProcessingCmds()

@@ -74,10 +74,10 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                     // A return of 1 is still treated as success when the device reports the
                     // registered serial and a non-empty firmware. That case is rewritten to the OK
                     // feedback so the later Status == 1 check lets it through.
-                    if ((retRep == (int)RetSolicitarInformacoesRepEnum.OK) || (retRep == 1 && rep.NumSerie.Equals(repId) && !string.IsNullOrEmpty(repFirmware)))
+                    if ((retRep == (int)RetSolicitarInformacoesRepEnum.SUCESSO) || (retRep == 1 && rep.NumSerie.Equals(repId) && !string.IsNullOrEmpty(repFirmware)))
                     {
                         SCRLog.LogDebug("TryTheConnection - REP " + rep.NumSerie, "REP Info" + ": Num. Série: " + repId + ", Versão FW: " + repFirmware + ", Modelo Bio: " + sdk.LerModeloBiometrico() + ", Status REP: " + sdk.LerStatusRep());
-                        feedback = RetSolicitarInformacoesRep.GetFeedback((int)RetSolicitarInformacoesRepEnum.OK);
+                        feedback = RetSolicitarInformacoesRep.GetFeedback((int)RetSolicitarInformacoesRepEnum.SUCESSO);
                         break;
                     }
 
@@ -112,7 +112,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                     // A firmware major digit of 5 or more selects the 671 device and every other
                     // value selects the 661. Later commands branch on DeviceVersion to choose the
                     // V5 or the V4 SDK.
-                    rep.DeviceVersion = ValidateFirmwareVersion(rep.VersaoFW) ? DeviceVersion.Device671 : DeviceVersion.Device661;
+                    rep.DeviceVersion = ValidateFirmwareVersion(rep.VersaoFW) ? DeviceVersion.Device671 : DeviceVersion.Device1510;
                     rep.StatusREP = sdk.LerStatusRep();
 
                     // Maps the SDK biometric model to the biometry type stored on the rep. Any
@@ -1046,7 +1046,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                                 {
                                     errorCollect = true;
 
-                                    RetSolicitarRegistroNSR retError = RetSolicitarRegistroNSR.GetFeedback(retSolicitarRegistroNSR);
+                                    IntfFeedback retError = RetSolicitarRegistroNSR.GetFeedback(retSolicitarRegistroNSR);
                                     SCRLog.LogError(string.Format("CCM {0} - SolicitarRegistroNsr", line.NroFabricacao), string.Format("Falha ao tentar requisitar o nsr {0}. Erro: {1}", currentNSR, retError.Message));
                                     break;
                                 }
@@ -1155,7 +1155,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                                     {
                                         errorCollect = true;
 
-                                        RetLerResultadoColeta retError = RetLerResultadoColeta.GetFeedback(retLerResultadoColeta);
+                                        IntfFeedback retError = RetLerResultadoColeta.GetFeedback(retLerResultadoColeta);
                                         SCRLog.LogError(string.Format("CCM {0} - LerResultadoColeta", line.NroFabricacao), string.Format("Falha ao tentar ler resultado da coleta. Nsr: {0}. Erro: {1}", currentNSR, retError.Message));
 
                                         ReturnError(retLerResultadoColeta, line, ref returnLines, currentNSR);
@@ -1256,7 +1256,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                                 {
                                     errorCollect = true;
 
-                                    RetSolicitarRegistroNSR retError = RetSolicitarRegistroNSR.GetFeedback(retSolicitarRegistroNSR);
+                                    IntfFeedback retError = RetSolicitarRegistroNSR.GetFeedback(retSolicitarRegistroNSR);
                                     SCRLog.LogError(string.Format("CCM {0} - SolicitarRegistroNsr", line.NroFabricacao), string.Format("Falha ao tentar requisitar o nsr {0}. Erro: {1}", currentNSR, retError.Message));
                                     break;
                                 }
@@ -1358,7 +1358,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                                     {
                                         errorCollect = true;
 
-                                        RetLerResultadoColeta retError = RetLerResultadoColeta.GetFeedback(retLerResultadoColeta);
+                                        IntfFeedback retError = RetLerResultadoColeta.GetFeedback(retLerResultadoColeta);
                                         SCRLog.LogError(string.Format("CCM {0} - LerResultadoColeta", line.NroFabricacao), string.Format("Falha ao tentar ler resultado da coleta. Nsr: {0}. Erro: {1}", currentNSR, retError.Message));
 
                                         ReturnError(retLerResultadoColeta, line, ref returnLines, currentNSR);
@@ -1770,7 +1770,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                             result = sdkv5.EnviarListaBioFuncionarios();
                             SCRLog.LogDebug(ClassName, $"Retorno do envio da lista de digitais {result}");
                             Thread.Sleep(300);
-                        } while (result == (int)RetEnviarListaBioEmpregadosEnum.Aguarde ||
+                        } while (result == (int)RetEnviarListaBioEmpregadosEnum.AGUARDANDO ||
                                  result == -1);
 
                         fb = RetEnviarListaBioEmpregados.GetFeedback(result);
@@ -1846,7 +1846,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                             result = sdkv4.EnviarListaBioEmpregados();
                             SCRLog.LogDebug(ClassName, $"Retorno do envio da lista de digitais {result}");
                             Thread.Sleep(300);
-                        } while (result == (int)RetEnviarListaBioEmpregadosEnum.Aguarde ||
+                        } while (result == (int)RetEnviarListaBioEmpregadosEnum.AGUARDANDO ||
                                  result == -1);
 
                         fb = RetEnviarListaBioEmpregados.GetFeedback(result);
@@ -1988,7 +1988,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                         {
                             result = sdkv5.EnviarListaBioExclusao();
                             Thread.Sleep(10);
-                        } while (result == (int)RetEnviarListaBioEmpregadosEnum.Aguarde ||
+                        } while (result == (int)RetEnviarListaBioEmpregadosEnum.AGUARDANDO ||
                                  result == -1);
 
                         fb = RetEnviarListaBioExclusao.GetFeedback(result);
@@ -2057,7 +2057,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                         {
                             result = sdkv4.EnviarListaBioExclusao();
                             Thread.Sleep(10);
-                        } while (result == (int)RetEnviarListaBioEmpregadosEnum.Aguarde ||
+                        } while (result == (int)RetEnviarListaBioEmpregadosEnum.AGUARDANDO ||
                                  result == -1);
 
                         fb = RetEnviarListaBioExclusao.GetFeedback(result);
@@ -2199,7 +2199,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                             result = sdkv5.SolicitarTemplatesListaBio();
                             SCRLog.LogDebug(ClassName, $"Retorno da coleta da lista de digitais {result}");
                             Thread.Sleep(300);
-                        } while (result == (int)RetSolicitarTemplatesListaBioEnum.Aguarde ||
+                        } while (result == (int)RetSolicitarTemplatesListaBioEnum.AGUARDANDO ||
                                  result == -1);
 
                         fb = RetSolicitarTemplatesListaBio.GetFeedback(result);
@@ -2393,7 +2393,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                     result = sdkv4.SolicitarTemplatesListaBio();
                     SCRLog.LogDebug(ClassName, $"Retorno da coleta da lista de digitais {result}");
                     Thread.Sleep(300);
-                } while (result == (int)RetSolicitarTemplatesListaBioEnum.Aguarde ||
+                } while (result == (int)RetSolicitarTemplatesListaBioEnum.AGUARDANDO ||
                          result == -1);
 
                 fb = RetSolicitarTemplatesListaBio.GetFeedback(result);

@@ -42,6 +42,7 @@ namespace Sdk_Inner_Rep
         protected int tempoRepIniciaConexao;
 
         protected List<ItemLista> listaEmpregados = new List<ItemLista>();
+        private int enviados;
         protected List<ItemLista> listaBio = new List<ItemLista>();
         protected ItemLista selecionado;
 
@@ -81,6 +82,7 @@ namespace Sdk_Inner_Rep
         /// </summary>
         protected int EnviarListaInclusao()
         {
+            enviados = 0;
             if (!relogio.Responde)
                 return 1;
 
@@ -99,6 +101,7 @@ namespace Sdk_Inner_Rep
                     funcionarios[item.Chave] = item.Dados;
             }
             relogio.Gravar(RelogioSimulado.Funcionarios, funcionarios);
+            enviados = listaEmpregados.Count;
             return 0;
         }
 
@@ -107,6 +110,7 @@ namespace Sdk_Inner_Rep
         /// </summary>
         protected int EnviarListaExclusao(int statusAusente)
         {
+            enviados = 0;
             if (!relogio.Responde)
                 return 1;
 
@@ -114,12 +118,16 @@ namespace Sdk_Inner_Rep
             foreach (ItemLista item in listaEmpregados)
                 item.Status = funcionarios.Remove(item.Chave) ? 0 : statusAusente;
             relogio.Gravar(RelogioSimulado.Funcionarios, funcionarios);
+            enviados = listaEmpregados.Count;
             return 0;
         }
 
+        /// <summary>
+        /// Quantos itens o último envio entregou ao relógio.
+        /// </summary>
         public int LerQuantidade()
         {
-            return listaEmpregados.Count;
+            return enviados;
         }
 
         public int LerResultado(int indice)

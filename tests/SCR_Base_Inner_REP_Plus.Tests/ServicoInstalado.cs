@@ -95,6 +95,15 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Tests
             File.WriteAllLines(Path.Combine(pasta, "afd.txt"), afd);
         }
 
+        /// <summary>
+        /// Monta o relógio simulado e envia o REP que o cadastra antes dos comandos do teste.
+        /// </summary>
+        public void Cadastrar(string ip, string numSerie, string firmware, params string[] afd)
+        {
+            Relogio(ip, numSerie, firmware, afd);
+            Enviar(Gerente, "REP", "20000101000001", LinhaRep(numSerie, ip, firmware));
+        }
+
         public string LerRelogio(string ip, string arquivo)
         {
             string caminho = Path.Combine(PastaExe, "reps", ip, arquivo);

@@ -1558,8 +1558,9 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                 bio.Template_3 = bio.Template_3.ToLower();
             });
 
-            // allCpf[i] is used as the employee code for result i. Codes are removed when the SDK
-            // rejects an item, so the indexes stay in line with the items actually added.
+            // allCpf[i] is used as the employee code for result i. On the 671 branch it holds only
+            // the lines put on the SDK list, and codes are removed when the SDK rejects an item, so
+            // the indexes stay in line with the items actually added.
             var allCpf = lines.Select(line => line.CodFuncionario).ToList();
 
             IntfFeedback fb = new IntfFeedback { Status = 1, Message = "Erro genérico - Ocorreu um erro durante a tentativa da inclusão da(s) digital(is)" };
@@ -1598,6 +1599,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                 }
 
                 List<CommandCTBLine> bios = lines.Where(x => !string.IsNullOrWhiteSpace(x.Cpf)).Where(x => !string.IsNullOrWhiteSpace(x.Template_1)).ToList();
+                allCpf = bios.Select(line => line.CodFuncionario).ToList();
 
                 // Envia para o relógio cada funcionário presente na lista
                 if (bios.Count > 0)
@@ -1945,6 +1947,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                         fb.Message = message;
                         fb.Status = 1;
                         Util.BuildCTBReturnLine(line, fb);
+                        allCpf.Remove(line.CodFuncionario);
 
                         continue;
                     }

@@ -85,7 +85,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base
             // there is no fallback path.
             if (Util.GetRepIniciaConexao())
             {
-                if (ValidatePort(rep.PortaComunicacao))
+                if (ValidatePort(rep.PortaComunicacao, sdk.DefinirPortaComunicacao))
                 {
                     SCRLog.LogInfo(ClassName, $"DefinirRepIniciaConexao - REP {rep.NumSerie} - Porta: {rep.PortaComunicacao}, Tempo do Listener: {Util.GetTempoRepIniciaConexao()}");
                     sdk.DefinirRepIniciaConexao(int.Parse(rep.PortaComunicacao), Util.GetTempoRepIniciaConexao());
@@ -99,8 +99,10 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base
             else
             {
                 // In outbound mode, null is returned only when the port is unusable and the
-                // earlier feedback is not status 1.
-                if (!ValidatePort(rep.PortaComunicacao) && !(fb.Status == 1))
+                // feedback of the communication parameters, kept before ValidatePort replaces
+                // it, is not status 1.
+                IntfFeedback fbParametros = fb;
+                if (!ValidatePort(rep.PortaComunicacao, sdk.DefinirPortaComunicacao) && !(fbParametros.Status == 1))
                     return null;
             }
 
@@ -124,7 +126,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base
 
             if (Util.GetRepIniciaConexao())
             {
-                if (ValidatePort(rep.PortaComunicacao))
+                if (ValidatePort(rep.PortaComunicacao, sdk5.DefinirPortaComunicacao))
                 {
                     SCRLog.LogInfo(ClassName, $"DefinirRepIniciaConexao - REP {rep.NumSerie} - Porta: {rep.PortaComunicacao}, Tempo do Listener: {Util.GetTempoRepIniciaConexao()}");
                     sdk5.DefinirRepIniciaConexao(int.Parse(rep.PortaComunicacao), Util.GetTempoRepIniciaConexao() * 3);
@@ -134,23 +136,24 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base
             }
             else
             {
-                if (!ValidatePort(rep.PortaComunicacao) && !(fb.Status == 1))
+                IntfFeedback fbParametros = fb;
+                if (!ValidatePort(rep.PortaComunicacao, sdk5.DefinirPortaComunicacao) && !(fbParametros.Status == 1))
                     return null;
             }
             return sdk5;
         }
         /// <summary>
-        /// Returns true only for a non-empty integer string, and applies that port to the SDK as a
-        /// side effect. A non-numeric port overwrites fb with status 1; an empty port leaves fb
-        /// unchanged.
+        /// Returns true only for a non-empty integer string, and applies that port through
+        /// definirPorta, the setter of the SDK being set up, as a side effect. A non-numeric port
+        /// overwrites fb with status 1; an empty port leaves fb unchanged.
         /// </summary>
-        private static bool ValidatePort(string port)
+        private static bool ValidatePort(string port, Action<int> definirPorta)
         {
             if (!string.IsNullOrEmpty(port))
             {
                 if (int.TryParse(port, out int portInt))
                 {
-                    sdk.DefinirPortaComunicacao(portInt);
+                    definirPorta(portInt);
                     return true;
                 }
                 else

@@ -7,7 +7,6 @@ namespace Sdk_Inner_Rep
     /// </summary>
     public class InnerRepPlusSDK : InnerRepPlusSimulado
     {
-        private int portaComunicacao;
         private int tempoEsperaConexao;
         private bool pis12Digitos;
         private string local;
@@ -15,11 +14,6 @@ namespace Sdk_Inner_Rep
         private string[] senhas = new string[3];
         private string inicioHorarioVerao;
         private string fimHorarioVerao;
-
-        public void DefinirPortaComunicacao(int porta)
-        {
-            portaComunicacao = porta;
-        }
 
         public void DefinirTempoEsperaConexao(int tempo)
         {

@@ -57,6 +57,11 @@ namespace Sdk_Inner_Rep
             return 0;
         }
 
+        public void DefinirPortaComunicacao(int porta)
+        {
+            relogio.Porta = porta;
+        }
+
         public int DefinirModeloRede(int modelo)
         {
             modeloRede = modelo;

@@ -25,15 +25,22 @@ namespace Sdk_Inner_Rep
 
         private readonly string pasta;
 
+        /// <summary>
+        /// A porta que a SDK definiu para falar com o relógio.
+        /// </summary>
+        public int Porta;
+
         public RelogioSimulado(string enderecoIP)
         {
             pasta = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "reps", enderecoIP ?? "");
         }
 
         /// <summary>
-        /// Um relógio cuja pasta não existe não responde.
+        /// Um relógio cuja pasta não existe não responde; com "porta" no rep.txt, só responde
+        /// nessa porta.
         /// </summary>
-        public bool Responde => !string.IsNullOrEmpty(Path.GetFileName(pasta)) && Directory.Exists(pasta);
+        public bool Responde => !string.IsNullOrEmpty(Path.GetFileName(pasta)) && Directory.Exists(pasta)
+            && (Valor(Rep, "porta") == "" || Valor(Rep, "porta") == Porta.ToString());
 
         /// <summary>
         /// As chaves (PIS, CPF) são números: zeros à esquerda não contam.

@@ -82,7 +82,8 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Tests
         }
 
         /// <summary>
-        /// Monta um relógio simulado em reps/&lt;ip&gt;/ com a memória de registros dada.
+        /// Monta um relógio simulado em reps/&lt;ip&gt;/, na porta 51000 do REP, com a memória de
+        /// registros dada.
         /// </summary>
         public void Relogio(string ip, string numSerie, string firmware, params string[] afd)
         {
@@ -90,7 +91,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Tests
             Directory.CreateDirectory(pasta);
             File.WriteAllLines(Path.Combine(pasta, "rep.txt"), new[]
             {
-                "numSerie=" + numSerie, "versaoFirmware=" + firmware, "modeloBiometrico=Nitgen", "statusRep=1", "statusPapel=5"
+                "numSerie=" + numSerie, "versaoFirmware=" + firmware, "modeloBiometrico=Nitgen", "statusRep=1", "statusPapel=5", "porta=51000"
             });
             File.WriteAllLines(Path.Combine(pasta, "afd.txt"), afd);
         }

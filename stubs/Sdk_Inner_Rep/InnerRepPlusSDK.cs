@@ -136,9 +136,12 @@ namespace Sdk_Inner_Rep
             listaEmpregados.Clear();
         }
 
+        /// <summary>
+        /// Um PIS vazio é recusado com 9 e fica fora da lista.
+        /// </summary>
         public int IncluirPisEmpregadoListaExclusao(string pis)
         {
-            return IncluirNaLista(pis);
+            return string.IsNullOrWhiteSpace(pis) ? 9 : IncluirNaLista(pis);
         }
 
         public int EnviarListaExclusaoEmpregados()

@@ -30,9 +30,12 @@ namespace Sdk_Inner_Rep
             listaEmpregados.Clear();
         }
 
+        /// <summary>
+        /// Um CPF vazio é recusado com 9 e fica fora da lista.
+        /// </summary>
         public int IncluirCpfFuncionarioListaExclusao(string cpf)
         {
-            return IncluirNaLista(cpf);
+            return string.IsNullOrWhiteSpace(cpf) ? 9 : IncluirNaLista(cpf);
         }
 
         public int EnviarListaExclusaoFuncionarios()

@@ -11,7 +11,8 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Tests
         private const string Ip = "127.0.0.2";
         private const string Serie = "00014003750000001";
         private const string Pis = "012345678901";
-        private const string Cpf = "12345678901";
+        // Um CPF com menos de 11 dígitos: o relógio o devolve com zeros à esquerda.
+        private const string Cpf = "2345678901";
 
         [Theory]
         [InlineData("4.10")]

@@ -45,22 +45,22 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Tests
         }
 
         [Fact]
-        public void CFN_671_IncluiEExcluiPorCpf_LinhaSemCpfRecebe9EnaoEEnviada()
+        public void CFN_671_IncluiEExcluiPorCpf_LinhaSemCpfRecebe9EnaoEEnviada_CpfCurtoValeComZerosAEsquerda()
         {
             using (var servico = new ServicoInstalado())
             {
                 servico.Cadastrar(Ip, Serie, "5.01");
                 servico.Enviar(Serie, "CEM", "20261201100000", $"{Serie}|1|12345678000190|Empresa|Rua A|0");
                 string inclusao = servico.Enviar(Serie, "CFN", "20261201100100",
-                    Linha("1", "I", "12345678901", "Ana", "11122233344"),
+                    Linha("1", "I", "12345678901", "Ana", "1122233344"),
                     Linha("2", "I", "10987654321", "Bruno", ""));
                 string exclusao = servico.Enviar(Serie, "CFN", "20261201100200",
-                    Linha("1", "E", "12345678901", "Ana", "11122233344"),
+                    Linha("1", "E", "12345678901", "Ana", "1122233344"),
                     Linha("2", "E", "10000000001", "Carla", "99988877766"));
                 servico.Iniciar();
 
                 string[] resposta = servico.Resposta(inclusao);
-                Assert.Equal($"{Serie}|1|0|O funcionário de CPF: 11122233344 foi incluído com sucesso no equipamento.", resposta[0]);
+                Assert.Equal($"{Serie}|1|0|O funcionário de CPF: 01122233344 foi incluído com sucesso no equipamento.", resposta[0]);
                 Assert.StartsWith($"{Serie}|2|9|O colaborador 20 não será enviado", resposta[1]);
                 Assert.Equal(new[] { $"{Serie}|1|0|", $"{Serie}|2|1|200 - CPF não cadastrado." }, servico.Resposta(exclusao));
                 Assert.Equal("", servico.LerRelogio(Ip, "funcionarios.txt").Trim());

@@ -449,10 +449,9 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                         // wins.
                         foreach (var line in currents)
                         {
-                            // The padded CPF is compared with the line's own CPF, so a line whose
-                            // CPF is stored with fewer than 11 digits is not counted as returned
-                            // here.
-                            if (!returnedCpfs.Any(x => x.Cpf.PadLeft(11, '0') == line.Cpf))
+                            // Both CPFs are padded to 11 digits, so a line whose CPF is stored
+                            // with fewer digits is still counted as returned here.
+                            if (!returnedCpfs.Any(x => x.Cpf.PadLeft(11, '0') == line.Cpf.PadLeft(11, '0')))
                             {
                                 var message = "Falha ao incluir colaborador " + line.CodFuncionario + ". Timeout ou falha de comunicação com o REP.";
                                 var lineFeedback = new IntfFeedback { Status = 1, Message = message };
@@ -780,11 +779,12 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                     {
                         var result = sdkv5.LerResultado(i);
                         // The CPF is read right after LerResultado(i), which selects the item, and
-                        // is compared by exact equality with the line's CPF.
+                        // comes as 11 digits with leading zeros, so the line's CPF is padded
+                        // before the exact comparison.
                         var cpf = sdkv5.LerCPF();
-                        // Searches all lines, not only the valid ones, so a line whose CPF is
-                        // blank can match only if the device returns an empty CPF.
-                        CommandCFNLine currentLine = lines.Find(x => x.Cpf.Equals(cpf));
+                        // Searches all lines, not only the valid ones; a line whose CPF is blank
+                        // becomes eleven zeros and matches only a CPF of all zeros.
+                        CommandCFNLine currentLine = lines.Find(x => x.Cpf.PadLeft(11, '0').Equals(cpf));
 
                         if (currentLine != null)
                         {
@@ -2241,9 +2241,10 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                                         var retSIR = (RetEnviarListaBioEmpregadosEnum)result;
                                         SCRLog.LogError(ClassName, $"Não foi possível coletar as digitais da posição {i} da lista de biometrias do REP! {result} - ({retSIR})");
 
-                                        // Matches by substring of the line's CPF, so a CPF
-                                        // returned with fewer digits can still find its line.
-                                        CommandCTBLine currentLine = lines.Find(x => x.Cpf.Contains(cpf));
+                                        // Matches by substring of the line's CPF padded to 11
+                                        // digits, so a CPF returned with fewer digits, or a
+                                        // line's CPF stored with fewer, can still find its line.
+                                        CommandCTBLine currentLine = lines.Find(x => x.Cpf.PadLeft(11, '0').Contains(cpf));
 
                                         if (currentLine != null)
                                         {
@@ -2278,7 +2279,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                                                 }
                                             }
 
-                                            CommandCTBLine currentLine = lines.Find(x => x.Cpf.Contains(cpf));
+                                            CommandCTBLine currentLine = lines.Find(x => x.Cpf.PadLeft(11, '0').Contains(cpf));
 
 
                                             if (currentLine != null)

@@ -143,20 +143,22 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                         rep.StatusImpressora = "Falha ao tentar requisitar o status do papel do REP";
                         rep.QuantidadePapel = "0";
                     }
-
-                    paperFeedback = RetLerStatusPapel.GetFeedback(sdk.LerStatusPapel());
-                    // Read-status feedback of 4 or more means the printer has paper, and the
-                    // feedback message then carries the paper quantity. Lower values carry a
-                    // status text, and the quantity is left empty.
-                    if (paperFeedback.Status >= 4)
-                    {
-                        rep.StatusImpressora = "COM_PAPEL";
-                        rep.QuantidadePapel = paperFeedback.Message;
-                    }
                     else
                     {
-                        rep.StatusImpressora = paperFeedback.Message;
-                        rep.QuantidadePapel = "";
+                        paperFeedback = RetLerStatusPapel.GetFeedback(sdk.LerStatusPapel());
+                        // Read-status feedback of 4 or more means the printer has paper, and the
+                        // feedback message then carries the paper quantity. Lower values carry a
+                        // status text, and the quantity is left empty.
+                        if (paperFeedback.Status >= 4)
+                        {
+                            rep.StatusImpressora = "COM_PAPEL";
+                            rep.QuantidadePapel = paperFeedback.Message;
+                        }
+                        else
+                        {
+                            rep.StatusImpressora = paperFeedback.Message;
+                            rep.QuantidadePapel = "";
+                        }
                     }
 
                     SCRLog.LogInfo("TryTheConnection - REP " + rep.NumSerie, "Conectado com sucesso, REP Info" + ": Num. Série: " + repId + ", Versão FW: " + rep.VersaoFW + ", Modelo Bio: " + rep.ModeloBiometricoSDK + ", Status REP: " + rep.StatusREP);
@@ -2444,9 +2446,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                                 if (currentLine == null
                                     && pis.Length == 12)
                                 {
-                                    // TrimStart removes every leading '9', not just one. Example:
-                                    // "991234567890" becomes "1234567890".
-                                    pis = pis.TrimStart('9');
+                                    pis = pis.Substring(1);
 
                                     currentLine = lines.Find(x => x.NroPIS.Equals(pis));
                                 }

@@ -16,7 +16,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
         };
 
         /// <summary>
-        /// Every known code therefore gives status 1, including the success codes, and ret 0
+        /// The success codes 1 and 2 give status 0 and the other known codes status 1; ret 0
         /// returns null.
         /// </summary>
         public static IntfFeedback BuildFeedBack(int ret, Dictionary<int, string> fbDictionary)
@@ -26,7 +26,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
             {
                 return (new IntfFeedback
                 {
-                    Status = (ret == 0) ? ret : 1,
+                    Status = (ret == 1 || ret == 2) ? 0 : 1,
                     Message = message
                 });
             }

@@ -18,8 +18,8 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
         };
 
         /// <summary>
-        /// Every key here is non-zero, so every known code, including "found", gives status 1. Code
-        /// 0 returns null.
+        /// The "found" codes 2 and 3 give status 0 and the other known codes status 1. Code 0
+        /// returns null.
         /// </summary>
         public static IntfFeedback BuildFeedBack(int ret, Dictionary<int, string> fbDictionary)
         {
@@ -28,7 +28,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
             {
                 return (new IntfFeedback
                 {
-                    Status = (ret == 0) ? ret : 1,
+                    Status = (ret == 2 || ret == 3) ? 0 : 1,
                     Message = message
                 });
             }

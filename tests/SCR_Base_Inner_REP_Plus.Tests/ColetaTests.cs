@@ -5,7 +5,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Tests
 {
     /// <summary>
     /// CCM: só as marcações (tipo 3) dentro dos limites de NSR e de data voltam, nos dois leiautes
-    /// de registro.
+    /// de registro; a data final vale o dia inteiro.
     /// </summary>
     public class ColetaTests
     {
@@ -30,7 +30,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Tests
                     registro(4, 3, new DateTime(2026, 12, 20, 8, 0, 0)),
                     registro(5, 3, new DateTime(2026, 12, 6, 9, 30, 0)),
                     registro(6, 3, new DateTime(2026, 12, 7, 8, 0, 0)));
-                string ccm = servico.Enviar(Serie, "CCM", "20261201100000", $"{Serie}|2|5|01122026|10122026");
+                string ccm = servico.Enviar(Serie, "CCM", "20261201100000", $"{Serie}|2|5|01122026|06122026");
                 servico.Iniciar();
 
                 string pessoa = v5 ? "12345678901" : "012345678901";

@@ -58,6 +58,8 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Tests
                 string antigo = servico.Enviar(ServicoInstalado.Gerente, "REP", "20261201100000", ServicoInstalado.LinhaRep(Rep1, "127.0.0.2", "4.10"));
                 string cemRep1 = servico.Enviar(Rep1, "CEM", "20261201100010", $"{Rep1}|1|12345678000190|Empresa|Rua A|0");
                 string cemRep2 = servico.Enviar(Rep2, "CEM", "20261201100010", $"{Rep2}|1|12345678000190|Empresa|Rua A|0");
+                // Um nome sem as partes de um comando fica de fora e não para a fila.
+                File.WriteAllText(Path.Combine(servico.Envio, "INNER_nota.env"), "");
                 servico.Iniciar();
 
                 Assert.Single(servico.Resposta(antigo));

@@ -84,12 +84,12 @@ namespace SCRBaseLib.Lorvatec.Commands
                 // and fails any start-date bound.
                 DateTime.TryParseExact( record.Substring(DATE_INI, 12), DATE_MARC_PATTERN, null, DateTimeStyles.None, out DateTime date);
 
-                // Bounds are inclusive. Example: NsrInicial 5, NsrFinal 0 accepts every NSR from 5
-                // up.
+                // Bounds are inclusive, and the end date takes in its whole day. Example:
+                // NsrInicial 5, NsrFinal 0 accepts every NSR from 5 up.
                 if( nsr >=  longNsrInicial &&
                     (nsr <= longNsrFinal || longNsrFinal == 0) &&
                     (DateTime.Compare(date, dateStart) >= 0 || dateStart.Equals(defaultDate) ) &&
-                    (DateTime.Compare(date, dateEnd) <= 0 || dateEnd.Equals(defaultDate) ) ) {
+                    (DateTime.Compare(date.Date, dateEnd) <= 0 || dateEnd.Equals(defaultDate) ) ) {
                     return true;
                 }
             }

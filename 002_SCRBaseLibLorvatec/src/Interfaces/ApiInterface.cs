@@ -65,15 +65,16 @@ namespace SCRBaseLib.Lorvatec.Interfaces
 
             DirectoryInfo dirInfo = new DirectoryInfo(ApiEnvioCmdPath);
             var files = Directory.EnumerateFiles(ApiEnvioCmdPath)
-                .Where(name => Regex.IsMatch(name, repManager.GetCodigoBase() + ".*\\" + SendFileExt));
+                .Where(name => Regex.IsMatch(Path.GetFileName(name), "^" + repManager.GetCodigoBase() + "_.*\\" + SendFileExt + "$"));
 
             foreach(var file in files)
             {
                 string fileName = Path.GetFileName(file);
                 string[] fileNameSplited = fileName.Split(FileNameSeparator);
 
-                // A name with fewer than three '_'-separated parts throws here and stops the whole
-                // scan.
+                // A name with fewer than three '_'-separated parts is skipped.
+                if (fileNameSplited.Length < 3)
+                    continue;
                 string cmdName = fileNameSplited[2];
 
                 if (repManager.receiversDictionary.TryGetValue(cmdName, out Type receiverType))

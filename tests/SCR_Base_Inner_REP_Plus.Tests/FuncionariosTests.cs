@@ -27,7 +27,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Tests
                     Linha("2", "I", "12345678901", "Ana Nova", ""),
                     Linha("3", "I", "10987654321", "Bruno", ""));
                 string exclusao = servico.Enviar(Serie, "CFN", "20261201100200",
-                    Linha("1", "E", "10987654321", "Bruno", ""), Linha("2", "E", "", "Sem PIS", ""));
+                    Linha("1", "E", "10987654321", "Bruno", ""), Linha("2", "E", "", "Sem PIS", ""), Linha("3", "E", "10000000001", "Carla", ""));
                 servico.Iniciar();
 
                 Assert.Equal(new[]
@@ -36,7 +36,8 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Tests
                     $"{Serie}|2|0|O funcionário de PIS: 12345678901 foi incluído com sucesso no equipamento.",
                     $"{Serie}|3|0|O funcionário de PIS: 10987654321 foi incluído com sucesso no equipamento."
                 }, servico.Resposta(inclusao));
-                Assert.Equal(new[] { $"{Serie}|1|0|", $"{Serie}|2|1|9 - PIS/CPF nulo ou vazio." }, servico.Resposta(exclusao));
+                Assert.Equal(new[] { $"{Serie}|1|0|", $"{Serie}|2|1|9 - PIS/CPF nulo ou vazio.", $"{Serie}|3|1|4 - Não realizou a operação." },
+                    servico.Resposta(exclusao));
                 string funcionarios = servico.LerRelogio(Ip, "funcionarios.txt");
                 Assert.Contains("12345678901|Ana Nova|", funcionarios);
                 Assert.DoesNotContain("Ana Antiga", funcionarios);

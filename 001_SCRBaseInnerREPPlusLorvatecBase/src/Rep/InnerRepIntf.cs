@@ -885,13 +885,13 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                             }
                             fb = RetLerStatus.GetFeedback(sdkv4.LerStatus());
 
-                            // Only a successful status is recorded for a line. Failed statuses
-                            // leave the line without feedback, unless it got an error earlier.
+                            // Every status is recorded for its line, failed ones too, unless the
+                            // line got an error earlier.
                             if (fb.Status == 0)
                             {
                                 SCRLog.LogDebug(ClassName, "CFN - O colaborador " + currentLine.CodFuncionario + " foi excluído do equipamento com sucesso!");
-                                AddIfNotExists(linesDescriptions, currentLine, fb);
                             }
+                            AddIfNotExists(linesDescriptions, currentLine, fb);
                         }
                         else
                         {

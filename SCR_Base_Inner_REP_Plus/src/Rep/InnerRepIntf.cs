@@ -1465,12 +1465,12 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
             if (ValidateFirmwareVersion(rep.VersaoFW))
             {
                 var sdkv5 = DefaultRepManager.GetSDKV5Instance(rep);
-                feedback = SendUpdateDateTimeCallback.GetFeedback(sdkv5.EnviarRelogioComIncremento(totalHrs));
+                feedback = RetEnviarRelogioComIncremento.GetFeedback(sdkv5.EnviarRelogioComIncremento(totalHrs));
             }
             else
             {
                 var sdkv4 = DefaultRepManager.GetSDKInstance(rep);
-                feedback = SendUpdateDateTimeCallback.GetFeedback(sdkv4.EnviarRelogioComIncremento(totalHrs));
+                feedback = RetEnviarRelogioComIncremento.GetFeedback(sdkv4.EnviarRelogioComIncremento(totalHrs));
             }
 
             return feedback;

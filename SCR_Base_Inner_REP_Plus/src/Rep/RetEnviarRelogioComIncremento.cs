@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
 {
-    public class SendUpdateDateTimeCallback
+    public class RetEnviarRelogioComIncremento
     {
         /// <summary>
         /// Code 4 means the device reply is pending; it maps to status 1, the same as code 1.

@@ -47,13 +47,13 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base
         public override void RegisterRepCommandsReceivers()
         {
             RegisterReceiver(CommandREP.TipoComandoName, new CommandREPReceiver());
-            RegisterReceiver("CFN", new CommandCFNReceiver());
+            RegisterReceiver(CommandCFN.TipoComandoName, new CommandCFNReceiver());
             RegisterReceiver(CommandCEM.TipoComandoName, new CommandCEMReceiver());
             RegisterReceiver(CommandCCM.TipoComandoName, new CommandCCMReceiver());
             RegisterReceiver(CommandCDH.TipoComandoName, new CommandCDHReceiver());
             RegisterReceiver(CommandCHV.TipoComandoName, new CommandCHVReceiver());
             RegisterReceiver(CommandCSP.TipoComandoName, new CommandCSPReceiver());
-            RegisterReceiver("CTB", new CommandCTBReceiver());
+            RegisterReceiver(CommandCTB.TipoComandoName, new CommandCTBReceiver());
         }
       
         /// <summary>
@@ -69,16 +69,15 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base
             // whether this step failed.
             fb = RetDefinirParametrosComunicacao.GetFeedback(sdk.DefinirParametrosComunicacao(rep.CpfResponsavel, rep.EnderecoIP, rep.CommunicationKey));
 
-            // An empty port falls back to 51000, the same value as
-            // InnerRep.DefaultCommunicationPort, and the fallback is written back onto the device
-            // object.
+            // An empty port falls back to InnerRep.DefaultCommunicationPort, and the fallback is
+            // written back onto the device object.
             if (string.IsNullOrEmpty(rep.PortaComunicacao))
-                rep.PortaComunicacao = "51000";
+                rep.PortaComunicacao = InnerRep.DefaultCommunicationPort.ToString();
 
             // Network mode comes from config.xml: 1 only for "Remota", 0 otherwise.
-            int modelRede = Util.GetModoRede();
-            int status = sdk.DefinirModeloRede(modelRede);
-            SCRLog.LogDebug(ClassName, $"DefinirModeloRede - REP {rep.NumSerie} - Modelo: {modelRede} (0=Local, 1=Remota), Status: {status}.");
+            int modoRede = Util.GetModoRede();
+            int status = sdk.DefinirModeloRede(modoRede);
+            SCRLog.LogDebug(ClassName, $"DefinirModeloRede - REP {rep.NumSerie} - Modelo: {modoRede} (0=Local, 1=Remota), Status: {status}.");
 
 
             // In inbound mode the device opens the connection, so a usable port is mandatory and
@@ -119,7 +118,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base
             fb = RetDefinirParametrosComunicacao.GetFeedback(sdk5.DefinirParametrosComunicacao(rep.CpfResponsavel, rep.EnderecoIP, rep.CommunicationKey));
 
             if (string.IsNullOrEmpty(rep.PortaComunicacao))
-                rep.PortaComunicacao = "51000";
+                rep.PortaComunicacao = InnerRep.DefaultCommunicationPort.ToString();
 
             int status = sdk5.DefinirModeloRede(Util.GetModoRede());
             SCRLog.LogDebug(ClassName, $"DefinirModeloRede - REP {rep.NumSerie} - Modelo: {Util.GetModoRede()} (0=Local, 1=Remota), Status: {status}.");

@@ -9,7 +9,7 @@ namespace SCRBaseLib.Lorvatec.Commands {
     /// </summary>
     class CommandCLI : AbstractCommand {
         public static string TipoComandoName = "CLI";
-        public static int ParmsPerLine = 2;
+        public static int ParamsPerLine = 2;
 
         public CommandCLI() {}
 
@@ -20,7 +20,7 @@ namespace SCRBaseLib.Lorvatec.Commands {
         }
 
         protected override int GetParamsPerLine() {
-            return ParmsPerLine;
+            return ParamsPerLine;
         }
 
         protected override AbstractCommandLine BuildLine(string[] lParams) {

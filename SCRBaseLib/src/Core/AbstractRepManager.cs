@@ -216,13 +216,12 @@ namespace SCRBaseLib.Lorvatec.Core
             RegisterCommand(CommandREP.TipoComandoName, new CommandREP());
             RegisterCommand(CommandCLI.TipoComandoName, new CommandCLI());
             RegisterCommand(CommandCEM.TipoComandoName, new CommandCEM());
-            // Registered under literal keys rather than a TipoComandoName constant.
-            RegisterCommand("CFN", new CommandCFN());
+            RegisterCommand(CommandCFN.TipoComandoName, new CommandCFN());
             RegisterCommand(CommandCCM.TipoComandoName, new CommandCCM());
             RegisterCommand(CommandCDH.TipoComandoName, new CommandCDH());
             RegisterCommand(CommandCHV.TipoComandoName, new CommandCHV());
             RegisterCommand(CommandCSP.TipoComandoName, new CommandCSP());
-            RegisterCommand("CTB", new CommandCTB());
+            RegisterCommand(CommandCTB.TipoComandoName, new CommandCTB());
             RegisterReceiver(CommandCLI.TipoComandoName, new CommandCLIReceiver());
         }
         

@@ -66,14 +66,13 @@ namespace SCRBaseLib.Lorvatec.Core
 
             // Wakes the worker from its pause so it can finish the current cycle and exit.
             baseWorkerClass.ShutdownEvent.Set();
-            // The value is in milliseconds: 16000 ms is 16 seconds, one second more than the
-            // 15-second default pause.
-            const int SHUTDOWN_WAIT_SECONDS= 16000;
+            // 16 seconds, one second more than the 15-second default pause.
+            const int SHUTDOWN_WAIT_MILLISECONDS = 16000;
 
             /* Aguarda a conclusão da Thread por 16 segundos.
              * Se o .Join devolver false, força a interrupção chamando o .Abord()
              */
-            if (!workerThread.Join(SHUTDOWN_WAIT_SECONDS))
+            if (!workerThread.Join(SHUTDOWN_WAIT_MILLISECONDS))
             {
                 log.Error("Tempo de espera por WorkingThread finalizado. Abortando Thread...");
                 // Forces the stop only when the cycle runs past the wait.

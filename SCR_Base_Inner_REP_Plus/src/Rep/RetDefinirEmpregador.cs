@@ -11,12 +11,12 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
         public static Dictionary<int, string> feedbackDictionary = new Dictionary<int, string>
         {
             { 0,  ""},
-            { 1,  $"{1} - " +"Erro no cadastro da razão social." },
-            { 2,  $"{2} - " +"Erro no cadastro do CNPJ/CPF." },
-            { 3,  $"{3} - " +"Erro no cadastro do CEI." },
-            { 4,  $"{4} - " +"Erro no tipo de Identificador de empregador." },
-            { 5,  $"{5} - " +"Erro de conversão." },
-            { 6,  $"{6} - " +"Erro caracteres inválidos na razão social." }
+            { 1,  "1 - Erro no cadastro da razão social." },
+            { 2,  "2 - Erro no cadastro do CNPJ/CPF." },
+            { 3,  "3 - Erro no cadastro do CEI." },
+            { 4,  "4 - Erro no tipo de Identificador de empregador." },
+            { 5,  "5 - Erro de conversão." },
+            { 6,  "6 - Erro caracteres inválidos na razão social." }
         };
 
         /// <summary>
@@ -29,7 +29,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
             {
                 return (new IntfFeedback
                 {
-                    Status = (ret == 0) ? ret : 1,
+                    Status = (ret == 0) ? 0 : 1,
                     Message = message
 
                 });

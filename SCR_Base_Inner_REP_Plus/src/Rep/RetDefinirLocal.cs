@@ -10,7 +10,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
         public static Dictionary<int, string> feedbackDictionary = new Dictionary<int, string>
         {
             { 0,  ""},
-            { 7,  $"{7} - " +"Erro caracteres inválidos no local." }
+            { 7,  "7 - Erro caracteres inválidos no local." }
         };
 
         /// <summary>
@@ -23,7 +23,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
             {
                 return (new IntfFeedback
                 {
-                    Status = (ret == 0) ? ret : 1,
+                    Status = (ret == 0) ? 0 : 1,
                     Message = message
 
                 });

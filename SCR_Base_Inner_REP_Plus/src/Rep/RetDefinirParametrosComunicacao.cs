@@ -21,13 +21,13 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
         public static Dictionary<int, string> feedbackDictionary = new Dictionary<int, string>
         {
             { 0,  ""},
-            { 1,  $"{1} - " +"Erro na configuração do IP." },
-            { 2,  $"{2} - " +"Erro na configuração da Chave de Comunicação." },
-            { 3,  $"{3} - " +"Erro na configuração da Porta de Comunicação." },
-            { 4,  $"{4} - " +"Erro na configuração da Máscara de Rede." },
-            { 5,  $"{5} - " +"Erro na configuração do Gateway." },
-            { 6,  $"{6} - " +"Erro na configuração do CPF do responsável." },
-            { 7,  $"{7} - " +"Erro na configuração dos parametros de comunicação." }
+            { 1,  "1 - Erro na configuração do IP." },
+            { 2,  "2 - Erro na configuração da Chave de Comunicação." },
+            { 3,  "3 - Erro na configuração da Porta de Comunicação." },
+            { 4,  "4 - Erro na configuração da Máscara de Rede." },
+            { 5,  "5 - Erro na configuração do Gateway." },
+            { 6,  "6 - Erro na configuração do CPF do responsável." },
+            { 7,  "7 - Erro na configuração dos parametros de comunicação." }
         };
 
         /// <summary>
@@ -41,7 +41,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
             {
                 return (new IntfFeedback
                 {
-                    Status = (ret == 0) ? ret : 1,
+                    Status = (ret == 0) ? 0 : 1,
                     Message = message
                 });
             }

@@ -11,10 +11,10 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
         public static Dictionary<int, string> feedbackDictionary = new Dictionary<int, string>
         {
             { 0,  ""},
-            { 2,  $"{2} - " +"Erro no cadastro da senha de comunicação." },
-            { 3,  $"{3} - " +"Erro no cadastro da senha de pendrive." },
-            { 4,  $"{4} - " +"Erro no cadastro da senha do menu biométrico." },
-            { 6,  $"{6} - " +"Erro de conversão." }
+            { 2,  "2 - Erro no cadastro da senha de comunicação." },
+            { 3,  "3 - Erro no cadastro da senha de pendrive." },
+            { 4,  "4 - Erro no cadastro da senha do menu biométrico." },
+            { 6,  "6 - Erro de conversão." }
         };
 
         /// <summary>
@@ -27,7 +27,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
             {
                 return (new IntfFeedback
                 {
-                    Status = (ret == 0) ? ret : 1,
+                    Status = (ret == 0) ? 0 : 1,
                     Message = message
                 });
             }

@@ -11,11 +11,11 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
         public static Dictionary<int, string> feedbackDictionary = new Dictionary<int, string>
         {
             { 0,  ""},
-            { 1,  $"{1} - " +"Ocorreu um erro no envio dos dados." },
-            { 2,  $"{2} - " +"Timeout no envio dos dados." },
-            { 3,  $"{3} - " +"REP em repouso durante o envio dos dados." },
-            { 4,  $"{4} - " +"Aguardando resposta do REP." },
-            { 5,  $"{5} - " +"Template incompatível com a placa biométrica do Inner Rep Plus." }
+            { 1,  "1 - Ocorreu um erro no envio dos dados." },
+            { 2,  "2 - Timeout no envio dos dados." },
+            { 3,  "3 - REP em repouso durante o envio dos dados." },
+            { 4,  "4 - Aguardando resposta do REP." },
+            { 5,  "5 - Template incompatível com a placa biométrica do Inner Rep Plus." }
         };
 
         /// <summary>
@@ -28,7 +28,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
             {
                 return (new IntfFeedback
                 {
-                    Status = (ret == 0) ? ret : 1,
+                    Status = (ret == 0) ? 0 : 1,
                     Message = message
                 });
             }

@@ -10,8 +10,8 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
         public static Dictionary<int, string> feedbackDictionary = new Dictionary<int, string>
         {
             { 0,  ""},
-            { 1,  $"{1} - " +"Ocorreu um erro no envio dos dados." },
-            { 4,  $"{4} - " +"Aguardando resposta do REP." }
+            { 1,  "1 - Ocorreu um erro no envio dos dados." },
+            { 4,  "4 - Aguardando resposta do REP." }
         };
 
         /// <summary>
@@ -24,7 +24,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
             {
                 return (new IntfFeedback
                 {
-                    Status = (ret == 0) ? ret : 1,
+                    Status = (ret == 0) ? 0 : 1,
                     Message = message
                 });
             }

@@ -10,12 +10,12 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
         public static Dictionary<int, string> feedbackDictionary = new Dictionary<int, string>
         {
             { 0,  ""},
-            { 1,  $"{1} - " +"Erro no tamanho da string do PIS." },
-            { 2,  $"{2} - " +"Erro no tamanho da string do template." },
-            { 8,  $"{8} - " +"Erro no tamanho da string do template 2." },
-            { 3,  $"{3} - " +"Pis já informado na lista." },
-            { 4,  $"{4} - " +"Mais de 3.000 usuários na lista." },
-            { 6,  $"{6} - " +"Erro ao converter PIS para número (decimal) ou o template para sequência de números (hexadecimais)." }
+            { 1,  "1 - Erro no tamanho da string do PIS." },
+            { 2,  "2 - Erro no tamanho da string do template." },
+            { 8,  "8 - Erro no tamanho da string do template 2." },
+            { 3,  "3 - Pis já informado na lista." },
+            { 4,  "4 - Mais de 3.000 usuários na lista." },
+            { 6,  "6 - Erro ao converter PIS para número (decimal) ou o template para sequência de números (hexadecimais)." }
         };
 
         /// <summary>
@@ -28,7 +28,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
             {
                 return (new IntfFeedback
                 {
-                    Status = (ret == 0) ? ret : 1,
+                    Status = (ret == 0) ? 0 : 1,
                     Message = message
                 });
             }

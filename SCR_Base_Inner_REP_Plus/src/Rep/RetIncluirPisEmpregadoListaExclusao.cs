@@ -10,8 +10,8 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
         public static Dictionary<int, string> feedbackDictionary = new Dictionary<int, string>
         {
             { 0,  ""},
-            { 2,  $"{2} - " +"Erro no cadastro do PIS." },
-            { 9,  $"{9} - " +"PIS/CPF nulo ou vazio." }
+            { 2,  "2 - Erro no cadastro do PIS." },
+            { 9,  "9 - PIS/CPF nulo ou vazio." }
         };
 
         /// <summary>
@@ -25,7 +25,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
             {
                 return (new IntfFeedback
                 {
-                    Status = (ret == 0) ? ret : 1,
+                    Status = (ret == 0) ? 0 : 1,
                     Message = message
                 });
             }

@@ -10,14 +10,14 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
         public static Dictionary<int, string> feedbackDictionary = new Dictionary<int, string>
         {
             { 1,  ""},
-            { 5,  $"{5} - " +"Biometria(s) ou Usuário(s), não encontrado(s)."},
-            { 0,  $"{0} - " +"Erro de comunicação."},
-            { 2,  $"{2} - " +"Falha na execução do comando. "},
-            { 4,  $"{4} - " +"Usuário biométrico já cadastrado."},
-            { 6,  $"{6} - " +"Base de biometria cheia. "},
-            { 7,  $"{7} - " +"Timeout de execução do comando."},
-            { 9,  $"{9} - " +"Parâmetros inválidos."},
-            { 22,  $"{22} - " +"Formato do template inválido."}
+            { 5,  "5 - Biometria(s) ou Usuário(s), não encontrado(s)."},
+            { 0,  "0 - Erro de comunicação."},
+            { 2,  "2 - Falha na execução do comando. "},
+            { 4,  "4 - Usuário biométrico já cadastrado."},
+            { 6,  "6 - Base de biometria cheia. "},
+            { 7,  "7 - Timeout de execução do comando."},
+            { 9,  "9 - Parâmetros inválidos."},
+            { 22,  "22 - Formato do template inválido."}
         };
 
         /// <summary>

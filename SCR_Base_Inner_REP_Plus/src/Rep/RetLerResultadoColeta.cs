@@ -9,10 +9,10 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
         /// </summary>
         public static Dictionary<int, string> feedbackDictionary = new Dictionary<int, string>
         {
-            { 1,  $"{1} - " +"Registro lido com sucesso. "},
-            { 2,  $"{2} - " +"O registro lido é o ultimo registro da memória do REP."},
-            { 3,  $"{3} - " +"O NSR solicitado não existe na memória do REP."},
-            { 4,  $"{4} - " +"O comando interno do SDK para receber o resultado da leitura retornou erro."}
+            { 1,  "1 - Registro lido com sucesso. "},
+            { 2,  "2 - O registro lido é o ultimo registro da memória do REP."},
+            { 3,  "3 - O NSR solicitado não existe na memória do REP."},
+            { 4,  "4 - O comando interno do SDK para receber o resultado da leitura retornou erro."}
         };
 
         /// <summary>

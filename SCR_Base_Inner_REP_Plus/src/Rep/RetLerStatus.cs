@@ -13,12 +13,12 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
             { 0,  ""},
             { 1,  "" },
             { 3,  "" },
-            { 2,  $"{2} - " +"Base cheia."},
-            { 4,  $"{4} - " +"Não realizou a operação." },
-            { 5,  $"{5} - " +"Rep sem empregador cadastrado." },
-            { 6,  $"{6} - " +"Erro na inclusão." },
+            { 2,  "2 - Base cheia."},
+            { 4,  "4 - Não realizou a operação." },
+            { 5,  "5 - Rep sem empregador cadastrado." },
+            { 6,  "6 - Erro na inclusão." },
 
-            { 200,$"{200} - "+ "CPF não cadastrado." }
+            { 200, "200 - CPF não cadastrado." }
         };
 
         /// <summary>

@@ -10,11 +10,11 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
         /// </summary>
         public static Dictionary<int, string> feedbackDictionary = new Dictionary<int, string>
         {
-            { 1,  $"{1} - " +"A busca do registro está em andamento."},
-            { 2,  $"{2} - " +"O registro foi localizado."},
-            { 3,  $"{3} - " +"O registro foi localizado e é o último registro contido na MRP."},
-            { 4,  $"{4} - " +"O registro não foi localizado. "},
-            { 5,  $"{5} - " +"O registro não foi localizado. "}
+            { 1,  "1 - A busca do registro está em andamento."},
+            { 2,  "2 - O registro foi localizado."},
+            { 3,  "3 - O registro foi localizado e é o último registro contido na MRP."},
+            { 4,  "4 - O registro não foi localizado. "},
+            { 5,  "5 - O registro não foi localizado. "}
         };
 
         /// <summary>

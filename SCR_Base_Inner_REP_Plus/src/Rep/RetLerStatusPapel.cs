@@ -23,8 +23,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
 
         /// <summary>
         /// Looks up a device return code in the given table. Codes absent from the table yield
-        /// null, so callers must handle a null feedback. The switch maps every code to itself, so
-        /// Status always equals ret.
+        /// null, so callers must handle a null feedback. Status is the code itself.
         /// </summary>
         public static IntfFeedback BuildFeedback(int ret, Dictionary<int, string> fbDictionary)
         {
@@ -32,19 +31,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
             {
                 return new IntfFeedback
                 {
-                    Status = ret switch
-                    {
-                        0 => ret,
-                        1 => ret,
-                        2 => ret,
-                        3 => ret,
-                        4 => ret,
-                        5 => ret,
-                        6 => ret,
-                        7 => ret,
-                        10 => ret,
-                        _ => ret
-                    },
+                    Status = ret,
                     Message = retorno
                 };
             }

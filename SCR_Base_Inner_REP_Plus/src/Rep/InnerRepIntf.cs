@@ -74,7 +74,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                     // A return of 1 is still treated as success when the device reports the
                     // registered serial and a non-empty firmware. That case is rewritten to the OK
                     // feedback so the later Status == 1 check lets it through.
-                    if ((retRep == (int)RetSolicitarInformacoesRepEnum.SUCESSO) || (retRep == 1 && rep.NumSerie.Equals(repId) && !string.IsNullOrEmpty(repFirmware)))
+                    if ((retRep == (int)RetSolicitarInformacoesRepEnum.SUCESSO) || (retRep == (int)RetSolicitarInformacoesRepEnum.ERRO && rep.NumSerie.Equals(repId) && !string.IsNullOrEmpty(repFirmware)))
                     {
                         SCRLog.LogDebug("TryTheConnection - REP " + rep.NumSerie, "REP Info" + ": Num. Série: " + repId + ", Versão FW: " + repFirmware + ", Modelo Bio: " + sdk.LerModeloBiometrico() + ", Status REP: " + sdk.LerStatusRep());
                         feedback = RetSolicitarInformacoesRep.GetFeedback((int)RetSolicitarInformacoesRepEnum.SUCESSO);
@@ -250,9 +250,9 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
 
                 #region IncluirFuncionario do 671
                 // Caso algum empregado não possua CPF ele será descartado com erro
-                var currentsDescarted = lines.Where(line => string.IsNullOrWhiteSpace(line.Cpf)).ToList();
+                var currentsDiscarded = lines.Where(line => string.IsNullOrWhiteSpace(line.Cpf)).ToList();
 
-                foreach (var line in currentsDescarted)
+                foreach (var line in currentsDiscarded)
                 {
                     var message = "O colaborador " + line.CodFuncionario + " não será enviado ao REP " + rep.NumSerie + " pois seu CPF não está contido na lista de cargas de funcionários (PSW7375).";
                     SCRLog.LogError(ClassName, message);
@@ -273,7 +273,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                     {
                         // NomeFuncionario pode ter até 16 bytes. Caso tenha sido enviado um nome com mais de 16 bytes apenas a substring dos 16 primeiros bytes será utilizada
                         // Possui tratamento caso o tamanho da string seja menor que 16
-                        var resumeNome = line.NomeFuncionario.Length >= 16 ? line.NomeFuncionario.Substring(0, 16) : line.NomeFuncionario.Substring(0, line.NomeFuncionario.Length);
+                        var resumeNome = line.NomeFuncionario.Length >= 16 ? line.NomeFuncionario.Substring(0, 16) : line.NomeFuncionario;
 
                         // Seta a configuração definida no software para troca entre as biometrias INNER e LUMI no REP 671
                         bool validaBiometriaAcessoBool;
@@ -285,7 +285,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                         if (string.IsNullOrEmpty(line.ExigeBiometria))
                             validaBiometriaAcessoBool = Util.GetValidacaoBiometria();
                         else
-                            validaBiometriaAcessoBool = line.ExigeBiometria.Equals("S") ? true : false;
+                            validaBiometriaAcessoBool = line.ExigeBiometria.Equals("S");
 
                         SCRLog.LogDebug(ClassName, $"CFN {line.NroFabricacao} - nomeFuncionario({line.NomeFuncionario}) | exigeBiometria({validaBiometriaAcessoBool}) | exigeDuplaVerificacao({validaDuplaVerificacaoBool}) | " +
                             "senhaTeclado(" + line.SenhaTeclado + ") | cracha(" + line.Cracha + ") | numeroPIS(" + line.NroPis + ") codBarras(" + line.CodBarras + ") | codTeclado(" + line.CodTeclado +
@@ -387,37 +387,37 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                                 // feedback is reused for this line.
                                 switch (status)
                                 {
-                                    case 0:
+                                    case (int)RetLerStatusEnum.SUCESSO:
                                         // Cadastro do funcionário realizado realizado com sucesso
                                         fb = new IntfFeedback { Status = 0, Message = "O funcionário de CPF: " + returnedCpf + " foi incluído com sucesso no equipamento." };
                                         SCRLog.LogDebug(ClassName, $"CFN  -  Leu status... Status: {fb.Status} Mensagem: {fb.Message}");
                                         break;
-                                    case 1:
+                                    case (int)RetLerStatusEnum.ALTERADO:
                                         // Cadastro do funcionário alterado com sucesso
                                         fb = new IntfFeedback { Status = 0, Message = "O funcionário de CPF: " + returnedCpf + " foi alterado com sucesso no equipamento." };
                                         SCRLog.LogDebug(ClassName, $"CFN  -  Leu status... Status: {fb.Status} Mensagem: {fb.Message}");
                                         break;
-                                    case 2:
+                                    case (int)RetLerStatusEnum.BASE_CHEIA:
                                         // Base do dispositivo cheia, não foi possível realizar o cadastro
                                         fb = new IntfFeedback { Status = 9, Message = "CFN - Base cheia." };
                                         SCRLog.LogDebug(ClassName, $"CFN  -  Leu status... Status: {fb.Status} Mensagem: {fb.Message}");
                                         break;
-                                    case 3:
+                                    case (int)RetLerStatusEnum.SEM_ALTERACOES:
                                         // Cadastro do funcionário sem alterações, nenhuma alteração foi encontrada e portanto o funcionário não foi alterado
                                         fb = new IntfFeedback { Status = 0, Message = "CFN -  Usuário sem alterações a serem realizadas." };
                                         SCRLog.LogDebug(ClassName, $"CFN  -  Leu status... Status: {fb.Status} Mensagem: {fb.Message}");
                                         break;
-                                    case 4:
+                                    case (int)RetLerStatusEnum.NAO_REALIZOU_OPERACAO:
                                         // Nenhuma operação realizada
                                         fb = new IntfFeedback { Status = 0, Message = "CFN  -  Não realizou nenhuma operação." };
                                         SCRLog.LogDebug(ClassName, $"CFN  -  Leu status... Status: {fb.Status} Mensagem: {fb.Message}");
                                         break;
-                                    case 5:
+                                    case (int)RetLerStatusEnum.REP_SEM_EMPREGADOR:
                                         // Relógio sem empregador cadastrado
                                         fb = new IntfFeedback { Status = 1, Message = "CFN  -  Relógio sem empregador cadastrado." };
                                         SCRLog.LogDebug(ClassName, $"CFN  -  Leu status... Status: {fb.Status} Mensagem: {fb.Message}");
                                         break;
-                                    case 200:
+                                    case (int)RetLerStatusEnum.CPF_NAO_CADASTRADO:
                                         // CPF do colaborador não cadastrado
                                         fb = new IntfFeedback { Status = 9, Message = "CFN  -  CPF do colaborador não cadastrado." };
                                         SCRLog.LogDebug(ClassName, $"CFN  -  Leu status... Status: {fb.Status} Mensagem: {fb.Message}");
@@ -485,7 +485,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                     {
                         // NomeFuncionario pode ter até 16 bytes. Caso tenha sido enviado um nome com mais de 16 bytes apenas a substring dos 16 primeiros bytes será utilizada
                         // Possui tratamento caso o tamanho da string seja menor que 16
-                        var resumeNome = line.NomeFuncionario.Length >= 16 ? line.NomeFuncionario.Substring(0, 16) : line.NomeFuncionario.Substring(0, line.NomeFuncionario.Length);
+                        var resumeNome = line.NomeFuncionario.Length >= 16 ? line.NomeFuncionario.Substring(0, 16) : line.NomeFuncionario;
 
                         bool validaBiometriaAcessoBool;
                         bool validaDuplaVerificacaoBool = Util.GetDuplaVerificacao();
@@ -493,7 +493,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                         if (string.IsNullOrEmpty(line.ExigeBiometria))
                             validaBiometriaAcessoBool = Util.GetValidacaoBiometria();
                         else
-                            validaBiometriaAcessoBool = line.ExigeBiometria.Equals("S") ? true : false;
+                            validaBiometriaAcessoBool = line.ExigeBiometria.Equals("S");
 
                         SCRLog.LogDebug(ClassName, $"CFN {line.NroFabricacao} - nomeFuncionario({line.NomeFuncionario}) | exigeBiometria({validaBiometriaAcessoBool}) | exigeDuplaVerificacao({validaDuplaVerificacaoBool}) | " +
                             "senhaTeclado(" + line.SenhaTeclado + ") | cracha(" + line.Cracha + ") | numeroPIS(" + line.NroPis + ") codBarras(" + line.CodBarras + ") | codTeclado(" + line.CodTeclado +
@@ -595,27 +595,27 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                                 // previous feedback.
                                 switch (status)
                                 {
-                                    case 0:
+                                    case (int)RetLerStatusEnum.SUCESSO:
                                         fb = new IntfFeedback { Status = 0, Message = "O funcionário de PIS: " + returnedPisS + " foi incluído com sucesso no equipamento." };
                                         SCRLog.LogDebug(ClassName, $"CFN  -  Leu status... Status: {fb.Status} Mensagem: {fb.Message}");
                                         break;
-                                    case 1:
+                                    case (int)RetLerStatusEnum.ALTERADO:
                                         fb = new IntfFeedback { Status = 0, Message = "O funcionário de PIS: " + returnedPisS + " foi alterado com sucesso no equipamento." };
                                         SCRLog.LogDebug(ClassName, $"CFN  -  Leu status... Status: {fb.Status} Mensagem: {fb.Message}");
                                         break;
-                                    case 2:
+                                    case (int)RetLerStatusEnum.BASE_CHEIA:
                                         fb = new IntfFeedback { Status = 9, Message = "CFN - Base cheia." };
                                         SCRLog.LogDebug(ClassName, $"CFN  -  Leu status... Status: {fb.Status} Mensagem: {fb.Message}");
                                         break;
-                                    case 3:
+                                    case (int)RetLerStatusEnum.SEM_ALTERACOES:
                                         fb = new IntfFeedback { Status = 0, Message = "CFN -  O funcionário de PIS: " + returnedPisS + ", sem alterações a serem realizadas." };
                                         SCRLog.LogDebug(ClassName, $"CFN  -  Leu status... Status: {fb.Status} Mensagem: {fb.Message}");
                                         break;
-                                    case 4:
+                                    case (int)RetLerStatusEnum.NAO_REALIZOU_OPERACAO:
                                         fb = new IntfFeedback { Status = 0, Message = "CFN  -  Não realizou nenhuma operação." };
                                         SCRLog.LogDebug(ClassName, $"CFN  -  Leu status... Status: {fb.Status} Mensagem: {fb.Message}");
                                         break;
-                                    case 5:
+                                    case (int)RetLerStatusEnum.REP_SEM_EMPREGADOR:
                                         fb = new IntfFeedback { Status = 1, Message = "CFN  -  Relógio sem empregador cadastrado." };
                                         SCRLog.LogDebug(ClassName, $"CFN  -  Leu status... Status: {fb.Status} Mensagem: {fb.Message}");
                                         break;
@@ -683,8 +683,8 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                             }
                             else
                             {
-                                InnerRepPlusSDK.ResultadoLeitura retSIR = (InnerRepPlusSDK.ResultadoLeitura)result;
-                                SCRLog.LogError(ClassName, $"Erro ao ler o retorno do SDK em relação a leitura do cadastro da posição {i} da lista de inclusão! EnumSDK: {retSIR}");
+                                InnerRepPlusSDK.ResultadoLeitura retEnum = (InnerRepPlusSDK.ResultadoLeitura)result;
+                                SCRLog.LogError(ClassName, $"Erro ao ler o retorno do SDK em relação a leitura do cadastro da posição {i} da lista de inclusão! EnumSDK: {retEnum}");
                             }
                         }
                         // Marca como falha as linhas que não tiveram retorno do REP
@@ -726,9 +726,9 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
 
                 #region ExcluiFuncionario do 671
                 // Caso algum empregado não possua CPF ele será descartado com erro
-                var currentsDescarted = lines.Where(line => string.IsNullOrWhiteSpace(line.Cpf)).ToList();
+                var currentsDiscarded = lines.Where(line => string.IsNullOrWhiteSpace(line.Cpf)).ToList();
 
-                foreach (var line in currentsDescarted)
+                foreach (var line in currentsDiscarded)
                 {
                     var message = "O colaborador " + line.CodFuncionario + " não será excluído do REP " + rep.NumSerie + " pois seu CPF não está contido na lista de cargas de funcionários (PSW7375).";
                     SCRLog.LogError(ClassName, message);
@@ -801,8 +801,8 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                             }
                             else
                             {
-                                var retSIR = (InnerRepPlus_V5.ResultadoLeitura)result;
-                                var message = $"Erro ao ler o retorno do SDK em relação a leitura do cadastro da posição { i } da lista de exclusão! EnumSDK: { retSIR }";
+                                var retEnum = (InnerRepPlus_V5.ResultadoLeitura)result;
+                                var message = $"Erro ao ler o retorno do SDK em relação a leitura do cadastro da posição { i } da lista de exclusão! EnumSDK: { retEnum }";
                                 fb = new IntfFeedback { Status = 1, Message = message };
                             }
                             AddIfNotExists(linesDescriptions, currentLine, fb);
@@ -901,8 +901,8 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                     }
                     else
                     {
-                        var retSIR = (InnerRepPlusSDK.ResultadoLeitura)result;
-                        SCRLog.LogError(ClassName, $"Erro ao ler o retorno do SDK em relação a leitura do cadastro da posição { i } da lista de exclusão! EnumSDK: { retSIR }");
+                        var retEnum = (InnerRepPlusSDK.ResultadoLeitura)result;
+                        SCRLog.LogError(ClassName, $"Erro ao ler o retorno do SDK em relação a leitura do cadastro da posição { i } da lista de exclusão! EnumSDK: { retEnum }");
                     }
                 }
                 #endregion
@@ -1071,7 +1071,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                         bool needNewAttempt = false;
                         do
                         {
-                            GetDataCollectUntilNotWait((object)sdkvX, ref stateCollect, ref collectAttempts, maxAttempts);
+                            GetDataCollectUntilNotWait(sdkvX, ref stateCollect, ref collectAttempts, maxAttempts);
                             var retStatusColeta = RetLerStatusColeta.GetFeedback(stateCollect);
                             SCRLog.LogDebug(string.Format("CCM {0} - LerStatusColeta", line.NroFabricacao), retStatusColeta.Message);
 
@@ -1097,26 +1097,26 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                                         break;
                                     }
                                 // Status 2 leaves the loop and goes on to read the result.
-                                case 2:
+                                case (int)RetLerStatusColetaEnum.FINALIZADA_COM_REGISTRO:
                                     {
                                         // segue para a leitura do resultado
                                         break;
                                     }
                                 // Status 3 ends the collection after this NSR's result has been
                                 // read.
-                                case 3:
+                                case (int)RetLerStatusColetaEnum.FINALIZADA_COM_ULTIMO_REGISTRO:
                                     {
                                         endProcess = true;
                                         break;
                                     }
                                 // Status 4 stops without adding an error line, while status 5 adds
                                 // one.
-                                case 4:
+                                case (int)RetLerStatusColetaEnum.FINALIZADA_SEM_REGISTRO:
                                     {
                                         errorCollect = true;
                                         break;
                                     }
-                                case 5:
+                                case (int)RetLerStatusColetaEnum.FALHA_COMUNICACAO_EQUIPAMENTO:
                                     {
                                         errorCollect = true;
                                         SCRLog.LogError(string.Format("CCM {0} - LerStatusColeta", line.NroFabricacao), string.Format("{0} - Falha de comunicação com o equipamento durante a coleta. Nsr: {1}. Cód. retorno: {2}", line.NroFabricacao, currentNSR, stateCollect));
@@ -1201,11 +1201,11 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
 
                                 SCRLog.LogDebug(ClassName, $"CCM - Registro linha: { record }");
 
-                                System.DateTime dateTime = System.DateTime.Parse(textDateTime);
+                                DateTime dateTime = DateTime.Parse(textDateTime);
 
                                 record = string.Format("{0}{1}{2}{3}",
                                     nsr, tpRegRoAsInt,
-                                    System.DateTime.Parse(textDateTime).ToString("ddMMyyyyHHmm"),
+                                    dateTime.ToString("ddMMyyyyHHmm"),
                                     cpfDsr
                                 );
                             }
@@ -1281,7 +1281,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                         bool needNewAttempt = false;
                         do
                         {
-                            GetDataCollectUntilNotWait((object)sdkv4, ref stateCollect, ref collectAttempts, maxAttempts);
+                            GetDataCollectUntilNotWait(sdkv4, ref stateCollect, ref collectAttempts, maxAttempts);
                             var retStatusColeta = RetLerStatusColeta.GetFeedback(stateCollect);
                             SCRLog.LogDebug(string.Format("CCM {0} - LerStatusColeta", line.NroFabricacao), retStatusColeta.Message);
 
@@ -1306,22 +1306,22 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                                         }
                                         break;
                                     }
-                                case 2:
+                                case (int)RetLerStatusColetaEnum.FINALIZADA_COM_REGISTRO:
                                     {
                                         // segue para a leitura do resultado
                                         break;
                                     }
-                                case 3:
+                                case (int)RetLerStatusColetaEnum.FINALIZADA_COM_ULTIMO_REGISTRO:
                                     {
                                         endProcess = true;
                                         break;
                                     }
-                                case 4:
+                                case (int)RetLerStatusColetaEnum.FINALIZADA_SEM_REGISTRO:
                                     {
                                         errorCollect = true;
                                         break;
                                     }
-                                case 5:
+                                case (int)RetLerStatusColetaEnum.FALHA_COMUNICACAO_EQUIPAMENTO:
                                     {
                                         errorCollect = true;
                                         SCRLog.LogError(string.Format("CCM {0} - LerStatusColeta", line.NroFabricacao), string.Format("{0} - Falha de comunicação com o equipamento durante a coleta. Nsr: {1}. Cód. retorno: {2}", line.NroFabricacao, currentNSR, stateCollect));
@@ -1403,7 +1403,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
 
                                 DateTime dtDataHoraReg = DateTime.ParseExact(strDataHoraReg, "yyyy-MM-ddTHH:mm:sszzz", null);
 
-                                string strFormatadaDataHora = $"{ dtDataHoraReg.ToString("ddMMyyyyHHmm")}";
+                                string strFormatadaDataHora = dtDataHoraReg.ToString("ddMMyyyyHHmm");
 
                                 record = string.Format("{0}{1}{2}{3}", strNsr, intTipoRegistro, strFormatadaDataHora, strReferencia);
 
@@ -1543,7 +1543,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
         public static bool ValidaBiometriaAcesso(string valorConfig)
         {
             // Valida configuração em memória do SCR
-            return (valorConfig.Equals("S")) ? true : false;
+            return valorConfig.Equals("S");
         }
 
         /// <summary>
@@ -1560,10 +1560,10 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                 bio.Template_3 = bio.Template_3.ToLower();
             });
 
-            // allCpf[i] is used as the employee code for result i. On the 671 branch it holds only
-            // the lines put on the SDK list, and codes are removed when the SDK rejects an item, so
-            // the indexes stay in line with the items actually added.
-            var allCpf = lines.Select(line => line.CodFuncionario).ToList();
+            // employeeCodes[i] is the employee code for result i. On the 671 branch it holds only the
+            // lines put on the SDK list, and codes are removed when the SDK rejects an item, so the
+            // indexes stay in line with the items actually added.
+            var employeeCodes = lines.Select(line => line.CodFuncionario).ToList();
 
             IntfFeedback fb = new IntfFeedback { Status = 1, Message = "Erro genérico - Ocorreu um erro durante a tentativa da inclusão da(s) digital(is)" };
 
@@ -1584,9 +1584,9 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                 var biosWithoutCPFs = lines.Where(line => string.IsNullOrWhiteSpace(line.Cpf)).ToList();
 
                 // Linhas sem o template 1 serão descartadas com erro
-                var biosOnlyWith1Template = lines.Where(line => string.IsNullOrWhiteSpace(line.Template_1)).ToList();
+                var biosWithoutTemplate1 = lines.Where(line => string.IsNullOrWhiteSpace(line.Template_1)).ToList();
 
-                foreach (var line in biosOnlyWith1Template)
+                foreach (var line in biosWithoutTemplate1)
                 {
                     var message = "O template 1 do colaborador " + line.CodFuncionario + " é nulo ou inválido e será ignorado!";
                     var lineFeedback = new IntfFeedback { Message = message, Status = 9 };
@@ -1601,7 +1601,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                 }
 
                 List<CommandCTBLine> bios = lines.Where(x => !string.IsNullOrWhiteSpace(x.Cpf)).Where(x => !string.IsNullOrWhiteSpace(x.Template_1)).ToList();
-                allCpf = bios.Select(line => line.CodFuncionario).ToList();
+                employeeCodes = bios.Select(line => line.CodFuncionario).ToList();
 
                 // Envia para o relógio cada funcionário presente na lista
                 if (bios.Count > 0)
@@ -1610,7 +1610,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                     foreach (CommandCTBLine line in bios)
                     {
                         // Envia as duas digitais apenas quando o template 2 é válido e diferente do template 1
-                        bool validaBiometriaAcessoBool = (!string.IsNullOrWhiteSpace(line.Template_2)
+                        bool enviaDuasDigitais = (!string.IsNullOrWhiteSpace(line.Template_2)
                            && !line.Template_2.Contains("null")
                            && ValidateFirmwareVersion(rep.VersaoFW, 3)
                            && (!line.Template_2.Equals(line.Template_1, StringComparison.InvariantCultureIgnoreCase)));
@@ -1620,7 +1620,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                         {
                             case "Nitgen":
                                 {
-                                    if (validaBiometriaAcessoBool)
+                                    if (enviaDuasDigitais)
                                     {
                                         fb = RetIncluirEmpregadoListaBioDuasDigitais.GetFeedback(sdkv5.IncluirFuncionarioListaBioDuasDigitais(line.Cpf, line.Template_1, line.Template_2));
                                     }
@@ -1632,7 +1632,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                                 break;
                             case "LC":
                                 {
-                                    if (validaBiometriaAcessoBool)
+                                    if (enviaDuasDigitais)
                                     {
                                         fb = RetIncluirEmpregadoListaBioLCDuasDigitais.GetFeedback(sdkv5.IncluirFuncionarioListaBioLCDuasDigitais(line.Cpf, line.Template_1, line.Template_2));
                                     }
@@ -1644,7 +1644,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                                 break;
                             case "LM":
                                 {
-                                    if (validaBiometriaAcessoBool)
+                                    if (enviaDuasDigitais)
                                     {
                                         // The LM two-finger and single-finger calls use the same
                                         // feedback mappers as Nitgen.
@@ -1663,12 +1663,12 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                         }
 
 
-                        // Status 1 records the line and drops its code from allCpf, keeping the
-                        // index mapping used when the results are read.
+                        // Status 1 records the line and drops its code from employeeCodes, keeping
+                        // the index mapping used when the results are read.
                         if (fb.Status == 1)
                         {
                             AddIfNotExists(linesDescriptions, line, fb);
-                            allCpf.Remove(line.CodFuncionario);
+                            employeeCodes.Remove(line.CodFuncionario);
                         }
 
                     }
@@ -1689,13 +1689,13 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                     // fb is reset for every line, so an unknown model is not taken as a repeat of
                     // the previous line's result.
                     fb = new IntfFeedback { Status = 1, Message = "Erro genérico - Ocorreu um erro durante a tentativa da inclusão da(s) digital(is)" };
-                    bool validaBiometriaAcessoBool = false;
+                    bool enviaDuasDigitais = false;
 
                     // Envia as duas digitais apenas quando o template 2 é válido e diferente do template 1
                     if (!string.IsNullOrWhiteSpace(line.Template_2)
                         && !line.Template_2.Contains("null"))
                     {
-                        validaBiometriaAcessoBool = (ValidateFirmwareVersion(rep.VersaoFW, 3) && !line.Template_2.Equals(line.Template_1, StringComparison.InvariantCultureIgnoreCase));
+                        enviaDuasDigitais = (ValidateFirmwareVersion(rep.VersaoFW, 3) && !line.Template_2.Equals(line.Template_1, StringComparison.InvariantCultureIgnoreCase));
                         System.Console.WriteLine("Validando se pode enviar duas biometrias...");
                     }
 
@@ -1704,7 +1704,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                     {
                         case "Nitgen":
                             {
-                                if (validaBiometriaAcessoBool)
+                                if (enviaDuasDigitais)
                                 {
                                     fb = RetIncluirEmpregadoListaBioDuasDigitais.GetFeedback(sdkv4.IncluirEmpregadoListaBioDuasDigitais(line.NroPIS, line.Template_1, line.Template_2));
                                 }
@@ -1716,7 +1716,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                             break;
                         case "LC":
                             {
-                                if (validaBiometriaAcessoBool)
+                                if (enviaDuasDigitais)
                                 {
                                     fb = RetIncluirEmpregadoListaBioLCDuasDigitais.GetFeedback(sdkv4.IncluirEmpregadoListaBioLCDuasDigitais(line.NroPIS, line.Template_1, line.Template_2));
                                 }
@@ -1728,7 +1728,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                             break;
                         case "LM":
                             {
-                                if (validaBiometriaAcessoBool)
+                                if (enviaDuasDigitais)
                                 {
                                     fb = RetIncluirEmpregadoListaBioDuasDigitais.GetFeedback(sdkv4.IncluirEmpregadoListaBioLMDuasDigitais(line.NroPIS, line.Template_1, line.Template_2));
                                 }
@@ -1748,7 +1748,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                         AddIfNotExists(linesDescriptions, line, fb);
 
                         // Remove dos que foram adicionados a lista
-                        allCpf.Remove(line.CodFuncionario);
+                        employeeCodes.Remove(line.CodFuncionario);
                     }
                 }
             }
@@ -1782,8 +1782,8 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                         // has a feedback.
                         if (fb.Status != 0)
                         {
-                            var retSIR = (RetEnviarListaBioEmpregadosEnum)result;
-                            SCRLog.LogError(ClassName, $"Não foi possível enviar as digitais ao REP! {result} - ({retSIR})");
+                            var retEnum = (RetEnviarListaBioEmpregadosEnum)result;
+                            SCRLog.LogError(ClassName, $"Não foi possível enviar as digitais ao REP! {result} - ({retEnum})");
                             var incrementer = 0;
                             lines.ForEach(line =>
                             {
@@ -1800,17 +1800,15 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                             {
                                 try
                                 {
-                                    int position = sdkv5.LerPosicaoListaBio(i);
+                                    sdkv5.LerPosicaoListaBio(i);
                                     string cpf = sdkv5.LerCPF();
-                                    // Takes the employee code from allCpf by the same index. The
-                                    // line is then found by that code or by the CPF, and the code
-                                    // is tried first.
-                                    var employeeCode = allCpf[i];
+                                    // Takes the employee code from employeeCodes by the same index.
+                                    // The line is then found by that code or by the CPF, and the
+                                    // code is tried first.
+                                    var employeeCode = employeeCodes[i];
                                     SCRLog.LogDebug(ClassName, $"Lendo a posição {i} da lista de biometrias do SDK. Nessa posição estãos as digitais do CPF \"{cpf}\"");
 
                                     int resultBiometria = sdkv5.LerResultadoBiometria();
-
-                                    var retSIR = (RetLerResultadoBiometriaEnum)resultBiometria;
                                     fb = RetLerResultadoBiometria.GetFeedback(resultBiometria);
 
                                     CommandCTBLine currentLine = lines.Find(x => x.CodFuncionario.Equals(employeeCode) || x.Cpf.Contains(cpf));
@@ -1857,8 +1855,8 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
 
                         if (fb.Status != 0)
                         {
-                            var retSIR = (RetEnviarListaBioEmpregadosEnum)result;
-                            SCRLog.LogError(ClassName, $"Não foi possível enviar as digitais ao REP! {result} - ({retSIR})");
+                            var retEnum = (RetEnviarListaBioEmpregadosEnum)result;
+                            SCRLog.LogError(ClassName, $"Não foi possível enviar as digitais ao REP! {result} - ({retEnum})");
                             var incrementer = 0;
                             lines.ForEach(line =>
                             {
@@ -1879,13 +1877,11 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                             {
                                 try
                                 {
-                                    int position = sdkv4.LerPosicaoListaBio(i);
+                                    sdkv4.LerPosicaoListaBio(i);
                                     string pis = sdkv4.LerPis();
-                                    var employeeCode = allCpf[i];
+                                    var employeeCode = employeeCodes[i];
                                     SCRLog.LogDebug(ClassName, $"Lendo a posição {i} da lista de biometrias do SDK. Nessa posição estãos as digitais do PIS \"{pis}\"");
                                     int resultBiometria = sdkv4.LerResultadoBiometria();
-
-                                    var retSIR = (RetLerResultadoBiometriaEnum)resultBiometria;
                                     fb = RetLerResultadoBiometria.GetFeedback(resultBiometria);
 
                                     CommandCTBLine currentLine = lines.Find(x => x.CodFuncionario.Equals(employeeCode) || x.NroPIS.Contains(pis));
@@ -1923,7 +1919,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
 
             IntfFeedback fb = new IntfFeedback { Status = 1, Message = "Erro genérico - Ocorreu um erro durante a tentativa de exclusão da(s) digital(is)" };
 
-            var allCpf = lines.Select(line => line.CodFuncionario).ToList();
+            var employeeCodes = lines.Select(line => line.CodFuncionario).ToList();
 
             InnerRepPlusSDK sdkv4 = null;
             InnerRepPlus_V5 sdkv5 = null;
@@ -1949,7 +1945,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                         fb.Message = message;
                         fb.Status = 1;
                         Util.BuildCTBReturnLine(line, fb);
-                        allCpf.Remove(line.CodFuncionario);
+                        employeeCodes.Remove(line.CodFuncionario);
 
                         continue;
                     }
@@ -2020,13 +2016,11 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                             {
                                 try
                                 {
-                                    int position = sdkv5.LerPosicaoListaBio(i);
+                                    sdkv5.LerPosicaoListaBio(i);
                                     string cpf = sdkv5.LerCPF();
-                                    var employeeCode = allCpf[i];
+                                    var employeeCode = employeeCodes[i];
                                     SCRLog.LogDebug(ClassName, $"Lendo a posição {i} da lista de biometrias do SDK. Nessa posição estãos as digitais excluídas do CPF \"{cpf}\"");
                                     int resultBiometria = sdkv5.LerResultadoBiometria();
-
-                                    var retSIR = (RetLerResultadoBiometriaEnum)resultBiometria;
                                     fb = RetLerResultadoBiometria.GetFeedback(resultBiometria);
                                     CommandCTBLine currentLine = lines.Find(x => x.CodFuncionario.Equals(employeeCode) || x.Cpf.Equals(cpf));
                                     if (currentLine != null)
@@ -2087,13 +2081,11 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                             {
                                 try
                                 {
-                                    int position = sdkv4.LerPosicaoListaBio(i);
+                                    sdkv4.LerPosicaoListaBio(i);
                                     string pis = sdkv4.LerPis();
-                                    var employeeCode = allCpf[i];
+                                    var employeeCode = employeeCodes[i];
                                     SCRLog.LogDebug(ClassName, $"Lendo a posição {i} da lista de biometrias do SDK. Nessa posição estãos as digitais excluídas do PIS \"{pis}\"");
                                     int resultBiometria = sdkv4.LerResultadoBiometria();
-
-                                    var retSIR = (RetLerResultadoBiometriaEnum)resultBiometria;
                                     fb = RetLerResultadoBiometria.GetFeedback(resultBiometria);
                                     CommandCTBLine currentLine = lines.Find(x => x.CodFuncionario.Equals(employeeCode) || x.NroPIS.Equals(pis));
                                     if (currentLine != null)
@@ -2179,7 +2171,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                         // Primeiro cria uma lista com cada CPF do REP
                         for (int i = 0; i < quantity; i++)
                         {
-                            int position = sdkv5.LerPosicaoListaBio(i);
+                            sdkv5.LerPosicaoListaBio(i);
                             // CPFs are padded to 11 digits before they are sent back in the
                             // template request.
                             var cpf = sdkv5.LerCPF().PadLeft(11, '0');
@@ -2189,10 +2181,10 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
 
                         // Inicializa a lista novamente, para enviar todos os itens recebidos anteriormente e coletar os templates das biometrias
                         sdkv5.InicializarListaBio();
-                        foreach (var pisFuncionario in allRepBiometrics)
+                        foreach (var cpfFuncionario in allRepBiometrics)
                         {
-                            sdkv5.IncluirCpfFuncionarioListaBio(pisFuncionario);
-                            SCRLog.LogDebug(ClassName, "Adicionando o colaborador de CPF \"" + pisFuncionario + "\" à lista de digitais do SDK.");
+                            sdkv5.IncluirCpfFuncionarioListaBio(cpfFuncionario);
+                            SCRLog.LogDebug(ClassName, "Adicionando o colaborador de CPF \"" + cpfFuncionario + "\" à lista de digitais do SDK.");
                         }
 
                         result = -1;
@@ -2212,8 +2204,8 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
 
                         if (fb.Status != 0)
                         {
-                            var retSIR = (RetSolicitarTemplatesListaBioEnum)result;
-                            SCRLog.LogError(ClassName, $"Não foi possível coletar as digitais ao REP! {result} - ({retSIR})");
+                            var retEnum = (RetSolicitarTemplatesListaBioEnum)result;
+                            SCRLog.LogError(ClassName, $"Não foi possível coletar as digitais ao REP! {result} - ({retEnum})");
                             var incrementer = 0;
                             lines.ForEach(line =>
                             {
@@ -2240,8 +2232,8 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                                     if (fb.Status != 0)
                                     {
                                         SCRLog.LogDebug(ClassName, $"Não foi possível obter os templates do colaborador de CPF {cpf} da posição {i} da lista de biometrias coletadas do REP.");
-                                        var retSIR = (RetEnviarListaBioEmpregadosEnum)result;
-                                        SCRLog.LogError(ClassName, $"Não foi possível coletar as digitais da posição {i} da lista de biometrias do REP! {result} - ({retSIR})");
+                                        var retEnum = (RetEnviarListaBioEmpregadosEnum)result;
+                                        SCRLog.LogError(ClassName, $"Não foi possível coletar as digitais da posição {i} da lista de biometrias do REP! {result} - ({retEnum})");
 
                                         // Matches by substring of the line's CPF padded to 11
                                         // digits, so a CPF returned with fewer digits, or a
@@ -2338,7 +2330,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                         // Primeiro cria uma lista com cada PIS do REP
                         for (int i = 0; i < quantity; i++)
                         {
-                            int position = sdkv4.LerPosicaoListaBio(i);
+                            sdkv4.LerPosicaoListaBio(i);
                             var pis = sdkv4.LerPis();
                             SCRLog.LogDebug(ClassName, $"O colaborador de PIS \"{pis}\" possui as digitais da posição {i + 1} da lista de digitais recebidas do SDK.");
                             allRepBiometrics.Add(pis);
@@ -2381,7 +2373,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
             // Solicita ao REP os templates dos PIS informados e retorna os PIS que não foram retornados pelo equipamento
             List<string> GetBioFromRepIfNotRetry(List<String> allRepBiometrics)
             {
-                var repBiometricsWithCPF = new List<string>();
+                var returnedPis = new List<string>();
 
                 sdkv4.InicializarListaBio();
 
@@ -2407,8 +2399,8 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
 
                 if (fb.Status != 0)
                 {
-                    var retSIR = (RetSolicitarTemplatesListaBioEnum)result;
-                    SCRLog.LogError(ClassName, $"Não foi possível coletar as digitais ao REP! {result} - ({retSIR})");
+                    var retEnum = (RetSolicitarTemplatesListaBioEnum)result;
+                    SCRLog.LogError(ClassName, $"Não foi possível coletar as digitais ao REP! {result} - ({retEnum})");
                     var incrementer = 0;
                     lines.ForEach(line =>
                     {
@@ -2432,13 +2424,13 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                             var pis = sdkv4.LerPis();
                             // Every PIS read back counts as returned, even when its position
                             // failed. Only PIS values never read are returned for a retry.
-                            repBiometricsWithCPF.Add(pis);
+                            returnedPis.Add(pis);
 
                             if (fb.Status != 0)
                             {
                                 SCRLog.LogDebug(ClassName, $"Não foi possível obter os templates do colaborador de PIS {pis} da posição {i} da lista de biometrias coletadas do REP.");
-                                var retSIR = (RetEnviarListaBioEmpregadosEnum)result;
-                                SCRLog.LogError(ClassName, $"Não foi possível coletar as digitais da posição {i} da lista de biometrias do REP! {result} - ({retSIR})");
+                                var retEnum = (RetEnviarListaBioEmpregadosEnum)result;
+                                SCRLog.LogError(ClassName, $"Não foi possível coletar as digitais da posição {i} da lista de biometrias do REP! {result} - ({retEnum})");
 
                                 CommandCTBLine currentLine = lines.Find(x => x.NroPIS.Equals(pis));
 
@@ -2518,7 +2510,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
                 }
 
                 // Retorna a lista de PIS cujos templates não foram retornados pelo REP
-                return allRepBiometrics.Except(repBiometricsWithCPF).Distinct().ToList();
+                return allRepBiometrics.Except(returnedPis).Distinct().ToList();
             }
         }
 
@@ -2537,7 +2529,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep
 
             for (int i = 0; i < sdkv4.LerQtdeListaBio(); i++)
             {
-                int position = sdkv4.LerPosicaoListaBio(i);
+                sdkv4.LerPosicaoListaBio(i);
                 repEmployees.Add(sdkv4.LerPis());
             }
 

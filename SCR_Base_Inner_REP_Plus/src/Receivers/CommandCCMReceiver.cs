@@ -1,7 +1,5 @@
 using SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep;
 using SCRBaseLib.Lorvatec.Commands;
-using StatusType = SCRBaseLib.Lorvatec.Commands.CommandStatus;
-using SCRBaseLib.Lorvatec.Logs;
 
 namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Receivers
 {
@@ -13,14 +11,14 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Receivers
         /// </summary>
         public void ExecuteCommand(AbstractCommand command)
         {
-            var cmc = (CommandCCM)command;
+            var ccm = (CommandCCM)command;
             // The clock instance comes from the command itself and is shared by every line.
-            var irin = (InnerRep)command.UpdatableObject;
-            foreach (CommandCCMLine line in cmc.CmdLines)
+            var rep = (InnerRep)command.UpdatableObject;
+            foreach (CommandCCMLine line in ccm.CmdLines)
             {
                 if (line.ProcOK)
                 {
-                    line.ReturnLinesList.AddRange(InnerRepIntf.ColetaMarcacoes(line, irin));
+                    line.ReturnLinesList.AddRange(InnerRepIntf.ColetaMarcacoes(line, rep));
                 }
             }
         }

@@ -1,7 +1,5 @@
 using SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep;
 using SCRBaseLib.Lorvatec.Commands;
-using SCRBaseLib.Lorvatec.Logs;
-using StatusType = SCRBaseLib.Lorvatec.Commands.CommandStatus;
 
 namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Receivers
 {
@@ -14,10 +12,10 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Receivers
             {
                 if (line.ProcOK)
                 {
-                    var irin = (InnerRep) command.UpdatableObject;
+                    var rep = (InnerRep) command.UpdatableObject;
                     // The feedback is dereferenced without a check, so EnviaDataHora must never
                     // return null here.
-                    var feedback = InnerRepIntf.EnviaDataHora(line, irin);
+                    var feedback = InnerRepIntf.EnviaDataHora(line, rep);
                     line.ReturnLinesList.Add(new CommandCDHReturnLine(line.NroFabricacao, feedback.Status.ToString(), feedback.Message));
                 }
             }

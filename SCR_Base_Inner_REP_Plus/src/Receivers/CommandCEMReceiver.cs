@@ -16,10 +16,10 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Receivers
             {
                 if (line.ProcOK)
                 {
-                    var irin = (InnerRep)command.UpdatableObject;
+                    var rep = (InnerRep)command.UpdatableObject;
                     // Status and Message are read directly, so the feedback must not be null. One
                     // return line is written per processed line.
-                    var feedback = InnerRepIntf.EnviaEmpregador(line, irin);
+                    var feedback = InnerRepIntf.EnviaEmpregador(line, rep);
                     line.ReturnLinesList.Add(new CommandCEMReturnLine(line.NroFabricacao, feedback.Status.ToString(), feedback.Message));
                 }
             }

@@ -19,36 +19,36 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Receivers
         public void ExecuteCommand(AbstractCommand command)
         {
             var cfn = (CommandCFN)command;
-            var irep = (InnerRep)command.UpdatableObject;
+            var rep = (InnerRep)command.UpdatableObject;
             Dictionary<string, string> InclusionSeqDictionary = new Dictionary<string, string>();
             Dictionary<string, string> ExclusionSeqDictionary = new Dictionary<string, string>();
 
             foreach (var line in cfn.CmdLines)
             {
-                CommandCFNLine cflne = (CommandCFNLine)line;
+                CommandCFNLine cfnLine = (CommandCFNLine)line;
                 // Any Operacao other than "I" is treated as an exclusion.
-                if (cflne.Operacao == "I")
+                if (cfnLine.Operacao == "I")
                 {
-                    if (!InclusionSeqDictionary.ContainsKey(cflne.NroPis))
+                    if (!InclusionSeqDictionary.ContainsKey(cfnLine.NroPis))
                     {
-                        InclusionSeqDictionary.Add(cflne.NroPis, cflne.Sequencial);
+                        InclusionSeqDictionary.Add(cfnLine.NroPis, cfnLine.Sequencial);
                     }
                     else
                     {
                         // A repeated PIS keeps the last Sequencial seen in line order, not the
                         // largest.
-                        InclusionSeqDictionary[cflne.NroPis] = cflne.Sequencial;
+                        InclusionSeqDictionary[cfnLine.NroPis] = cfnLine.Sequencial;
                     }
                 }
                 else
                 {
-                    if (!ExclusionSeqDictionary.ContainsKey(cflne.NroPis))
+                    if (!ExclusionSeqDictionary.ContainsKey(cfnLine.NroPis))
                     {
-                        ExclusionSeqDictionary.Add(cflne.NroPis, cflne.Sequencial);
+                        ExclusionSeqDictionary.Add(cfnLine.NroPis, cfnLine.Sequencial);
                     }
                     else
                     {
-                        ExclusionSeqDictionary[cflne.NroPis] = cflne.Sequencial;
+                        ExclusionSeqDictionary[cfnLine.NroPis] = cfnLine.Sequencial;
                     }
                 }
             }
@@ -111,7 +111,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Receivers
             if (funcionariosExclusao.Count > 0)
             {
                 SCRLog.LogInfo(ClassName, $"O serviço vai excluir {funcionariosExclusao.Count} cadastros de colaboradores do REP");
-                InnerRepIntf.ExcluiFuncionario(funcionariosExclusao, irep);
+                InnerRepIntf.ExcluiFuncionario(funcionariosExclusao, rep);
             }
             else
             {
@@ -121,7 +121,7 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Receivers
             if (funcionariosInclusao.Count > 0)
             {
                 SCRLog.LogInfo(ClassName, $"O serviço vai incluir {funcionariosInclusao.Count} cadastros de colaboradores do REP");
-                InnerRepIntf.IncluiFuncionario(funcionariosInclusao, irep);
+                InnerRepIntf.IncluiFuncionario(funcionariosInclusao, rep);
             }
             else
             {

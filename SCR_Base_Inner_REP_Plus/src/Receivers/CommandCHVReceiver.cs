@@ -1,7 +1,5 @@
 using SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep;
 using SCRBaseLib.Lorvatec.Commands;
-using SCRBaseLib.Lorvatec.Logs;
-using StatusType = SCRBaseLib.Lorvatec.Commands.CommandStatus;
 
 namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Receivers
 {
@@ -14,8 +12,8 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Receivers
             {
                 if (line.ProcOK)
                 {
-                    var irin = (InnerRep)command.UpdatableObject;
-                    var feedback = InnerRepIntf.EnviaHorarioVerao(line, irin);
+                    var rep = (InnerRep)command.UpdatableObject;
+                    var feedback = InnerRepIntf.EnviaHorarioVerao(line, rep);
                     line.ReturnLinesList.Add(new CommandCHVReturnLine(
                         line.NroFabricacao,
                         feedback.Status.ToString(),

@@ -1,7 +1,5 @@
 using SCR_Base_Inner_REP_Plus.Lorvatec.Base.Rep;
 using SCRBaseLib.Lorvatec.Commands;
-using SCRBaseLib.Lorvatec.Logs;
-using StatusType = SCRBaseLib.Lorvatec.Commands.CommandStatus;
 
 namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Receivers
 {
@@ -15,8 +13,8 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Receivers
             {
                 if (line.ProcOK)
                 {
-                    var irin = (InnerRep) command.UpdatableObject;
-                    var feedback = InnerRepIntf.EnviarSenhas(line, irin);
+                    var rep = (InnerRep) command.UpdatableObject;
+                    var feedback = InnerRepIntf.EnviarSenhas(line, rep);
                     line.ReturnLinesList.Add(new CommandCSPReturnLine(line.NroFabricacao, feedback.Status.ToString(), feedback.Message));
                 }
             }

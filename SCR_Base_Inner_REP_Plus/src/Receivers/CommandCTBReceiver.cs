@@ -20,24 +20,24 @@ namespace SCR_Base_Inner_REP_Plus.Lorvatec.Base.Receivers
             var cpyList = ctb.CmdLines.OfType<CommandCTBLine>().Where(x => x.Operacao.Equals("C") && x.ProcOK).ToList();
 
             // The clock here comes from GetRepInstance, not from UpdatableObject.
-            var irin = (InnerRep) ctb.GetRepInstance();
+            var rep = (InnerRep) ctb.GetRepInstance();
 
             // Deletions run first, then inclusions, then copies, so a template that is removed and
             // re-sent in the same batch ends up present.
             if (exclusionList != null && exclusionList.Count > 0)
-                InnerRepIntf.ExcluirBiometria(exclusionList, irin);
+                InnerRepIntf.ExcluirBiometria(exclusionList, rep);
             else
-                SCRLog.LogDebug(ClassName, "Não há comando de exclusão de digitais para efetivar no REP - " + irin.NumSerie);
+                SCRLog.LogDebug(ClassName, "Não há comando de exclusão de digitais para efetivar no REP - " + rep.NumSerie);
 
             if (inclusionList != null && inclusionList.Count > 0)
-                InnerRepIntf.EnviarBiometria(inclusionList, irin);
+                InnerRepIntf.EnviarBiometria(inclusionList, rep);
             else
-                SCRLog.LogDebug(ClassName, "Não há comando de inclusão de digitais para efetivar no REP - " + irin.NumSerie);
+                SCRLog.LogDebug(ClassName, "Não há comando de inclusão de digitais para efetivar no REP - " + rep.NumSerie);
 
             if (cpyList != null && cpyList.Count > 0)
-                InnerRepIntf.CopiarBiometria(cpyList, irin);
+                InnerRepIntf.CopiarBiometria(cpyList, rep);
             else
-                SCRLog.LogDebug(ClassName, "Não há comando de cópia de digitais para efetivar no REP - " + irin.NumSerie);
+                SCRLog.LogDebug(ClassName, "Não há comando de cópia de digitais para efetivar no REP - " + rep.NumSerie);
         }
     }
 }

@@ -33,8 +33,8 @@ namespace SCRBaseLib.Lorvatec.Commands {
 			this.Receiver = receiver;
 			
 			// Every ".env" occurrence is removed, not only a trailing extension.
-			string fileNameNoExtension = fileName.Replace(".env", "");
-			string[] fNameElements = Path.GetFileName(fileNameNoExtension).Split('_');
+			string fileNameNoExtension = fileName.Replace(ApiInterface.SendFileExt, "");
+			string[] fNameElements = Path.GetFileName(fileNameNoExtension).Split(ApiInterface.FileNameSeparator);
 
 			this.FileName = fileNameNoExtension;
 			this.BaseCode = fNameElements[0];
@@ -47,8 +47,7 @@ namespace SCRBaseLib.Lorvatec.Commands {
             // Lines are read lazily; the file must stay readable until the loop ends.
             IEnumerable<string> reader = File.ReadLines(fileName);
             foreach(string line in reader) {
-                string[] stringSeparators = new string[] { "|" };
-                string[] lParams = line.Split(stringSeparators, StringSplitOptions.None);
+                string[] lParams = line.Split(ApiInterface.ParamSeparator);
                 // Split keeps empty fields, so "a||b" counts three fields and a trailing pipe adds
                 // one more.
                 if(lParams.Length != GetParamsPerLine()) {
